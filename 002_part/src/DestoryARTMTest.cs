@@ -17,10 +17,14 @@ public class DestoryARTMTest : MonoBehaviour
 	}
 
     /// <summary>
-    /// Context-menu entry with an empty body. AID is not read here.
+    /// Destroys from memory the bundle whose id is AID, as the native app does.
     /// </summary>
     [ContextMenu("删除加载到内存中的资源测试")]
     public void DestoryArtmTest()
     {
+        if (NativeInteraction.Instance != null)
+        {
+            NativeInteraction.Instance.UnityCallBackDestoryAssetBundleById(AID);
+        }
     }
 }

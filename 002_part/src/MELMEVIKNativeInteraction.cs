@@ -162,7 +162,10 @@ public class NativeInteraction : MonoBehaviour
 
 	public void UnityCallBackFirstUse(string msg)
 	{
-
+		if (MELMEVIKAppConfigManager.Instance != null)
+		{
+			MELMEVIKAppConfigManager.Instance.SetFirestUseValue();
+		}
 	}
 
 	public void UnityCallBackSetCAMAutoFocus(string msg)

@@ -35,9 +35,9 @@ public class RECVideoWaterSignManager : MonoBehaviour {
     [ContextMenu("加载视频水印图测试")]
     public void loadWaterPicTest()
     {
-        if (CaptuerImageManager.Instance!=null)
+        if (CaptuerScreen.Instance!=null)
         {
-            LoadWaterPic(CaptuerImageManager.CurrentImagePath);
+            LoadWaterPic(CaptuerScreen.CurrentImagePath);
         }
     }
 

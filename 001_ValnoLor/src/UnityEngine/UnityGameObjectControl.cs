@@ -37,7 +37,7 @@ namespace UnityEngine
         /// </summary>
         /// <param name="selfGameObject">当前选定的对象</param>
         /// <param name="includeInactive">是否把目前状态为不活动的子集对象也添加到集合中</param>
-        public static GameObject[] GetChildrens(GameObject selfGameObject, bool includeInactive = false)
+        public static GameObject[] GetChildrens(this GameObject selfGameObject, bool includeInactive = false)
         {
             if (selfGameObject == null)
                 return null;

@@ -117,33 +117,9 @@ namespace ValnoLor
             // in the worker's finally block, so they stay open until the upload thread ends.
             FileStream fs = new FileStream(filePath,FileMode.Open,FileAccess.Read);
             BinaryReader r=  new BinaryReader(fs);
-            // The boundary is built from the current tick count in hex, which makes it differ
-            // between calls. It must not occur inside the file bytes, or the server would split
-            // the body there.
-            string strBoundary = "----------"+DateTime.Now.Ticks.ToString("x");
-            // This is the closing delimiter and it is sent after the file bytes. Its length counts
-            // toward ContentLength below, so any change to its text must keep the length sum
-            // exact.
-            byte[] boundaryBytes = System.Text.Encoding.ASCII.GetBytes("\r\n--"+strBoundary+"\r\n");
-            StringBuilder sb = new StringBuilder();
-
-            sb.Append("--");
-            sb.Append(strBoundary);
-            sb.Append("\r\n");
-            sb.Append("Content-Disposition: form-data; name=\"");
-            sb.Append("file");
-            sb.Append("\"; filename=\"");
-            sb.Append(saveName);
-            sb.Append("\"");
-            sb.Append("\r\n");
-            sb.Append("Content-Type: ");
-            sb.Append("application/octet-stream");
-            sb.Append("\r\n");
-            sb.Append("\r\n");
-            string strPostHeader = sb.ToString();
-            // The part header is encoded as UTF-8 so a non-ASCII saveName survives. Its byte
-            // length, not its character count, goes into ContentLength.
-            byte[] postHeaderBytes = System.Text.Encoding.UTF8.GetBytes(strPostHeader);
+            string strBoundary;
+            byte[] boundaryBytes;
+            byte[] postHeaderBytes = buildMultipartHeader(saveName, out strBoundary, out boundaryBytes);
 
             Thread postwebrequest = new Thread(new ThreadStart(()=>
                                                                {
@@ -309,12 +285,74 @@ namespace ValnoLor
             }
         }
 
+        /// <summary>
+        /// 异步从指定连接下载文件
+        /// </summary>
+        /// <param name="url">要下载的连接</param>
+        /// <param name="saveFilePath">保存的文件夹路径</param>
+        /// <param name="saveName">保存的文件名</param>
         public void DownloadFileAsync(string url,string saveFilePath,string saveName)
         {
+            if(url == string.Empty)
+            {
+                if(httpDownloadError != null)
+                    httpDownloadError(new ArgumentException("要下载的文件URL不能为空!"),"要下载的文件URL不能为空!");
+                return ;
+            }
+            if(saveFilePath == string.Empty || saveName == string.Empty)
+            {
+                if(httpDownloadError != null)
+                    httpDownloadError(new ArgumentException("要保存的路径或文件名不能为空!"),"要保存的路径或文件名不能为空!");
+            }
+            try
+            {
+                var request = (HttpWebRequest)WebRequest.Create(new Uri(url));
+                request.BeginGetResponse(new AsyncCallback(getResponseStream), new HttpAsyncState { Request = request, Url = url, SaveFile = saveFilePath + "/" + saveName });
+            }
+            catch(Exception ex)
+            {
+                if(httpDownloadError != null)
+                    httpDownloadError(ex,ex.ToString());
+            }
         }
 
+        /// <summary>
+        /// 异步上传文件到指定URL
+        /// </summary>
+        /// <param name="url">请求URL</param>
+        /// <param name="filePath">上传文件的完整路径</param>
+        /// <param name="saveName">上传文件保存的名字</param>
         public void UploadFileAsync(string url,string filePath,string saveName)
         {
+            if(filePath == string.Empty)
+            {
+                if(httpUploadError != null)
+                    httpUploadError(new ArgumentException("文件路径名称不能为空"),"文件路径名称不能为空！");
+                return ;
+            }
+            if(!File.Exists(filePath))
+            {
+                if(httpUploadError != null)
+                    httpUploadError(new ArgumentException("未找到指定文件"),"没有找到要上传的文件！");
+                return ;
+            }
+            try
+            {
+                HttpAsyncState state = new HttpAsyncState { FilePath = filePath };
+                string strBoundary;
+                state.PostHeaderBytes = buildMultipartHeader(saveName, out strBoundary, out state.BoundaryBytes);
+                state.Request = (HttpWebRequest)WebRequest.Create(new Uri(url));
+                state.Request.Method = "POST";
+                state.Request.AllowWriteStreamBuffering = false;
+                state.Request.ContentType = "multipart/form-data; boundary="+strBoundary;
+                state.Request.ContentLength = new FileInfo(filePath).Length+state.PostHeaderBytes.Length+state.BoundaryBytes.Length;
+                state.Request.BeginGetRequestStream(new AsyncCallback(getResquestStream), state);
+            }
+            catch(Exception ex)
+            {
+                if(httpUploadError != null)
+                    httpUploadError(ex,ex.ToString());
+            }
         }
         /// <summary>
         /// 请求POST方式
@@ -519,18 +557,136 @@ namespace ValnoLor
         #region 私有方法
 
         /// <summary>
+        /// 生成上传文件的multipart头和分隔符
+        /// </summary>
+        private byte[] buildMultipartHeader(string saveName, out string strBoundary, out byte[] boundaryBytes)
+        {
+            // The boundary is built from the current tick count in hex, which makes it differ
+            // between calls. It must not occur inside the file bytes, or the server would split
+            // the body there.
+            strBoundary = "----------"+DateTime.Now.Ticks.ToString("x");
+            // This is the closing delimiter and it is sent after the file bytes. Its length counts
+            // toward ContentLength below, so any change to its text must keep the length sum
+            // exact.
+            boundaryBytes = System.Text.Encoding.ASCII.GetBytes("\r\n--"+strBoundary+"\r\n");
+            StringBuilder sb = new StringBuilder();
+
+            sb.Append("--");
+            sb.Append(strBoundary);
+            sb.Append("\r\n");
+            sb.Append("Content-Disposition: form-data; name=\"");
+            sb.Append("file");
+            sb.Append("\"; filename=\"");
+            sb.Append(saveName);
+            sb.Append("\"");
+            sb.Append("\r\n");
+            sb.Append("Content-Type: ");
+            sb.Append("application/octet-stream");
+            sb.Append("\r\n");
+            sb.Append("\r\n");
+            string strPostHeader = sb.ToString();
+            // The part header is encoded as UTF-8 so a non-ASCII saveName survives. Its byte
+            // length, not its character count, goes into ContentLength.
+            return System.Text.Encoding.UTF8.GetBytes(strPostHeader);
+        }
+
+        /// <summary>
         /// 异步获取请求流的回调
         /// </summary>
         /// <param name="ar"></param>
         private void getResquestStream(IAsyncResult ar)
         {
+            HttpAsyncState state = (HttpAsyncState)ar.AsyncState;
+            try
+            {
+                long length = state.Request.ContentLength;
+                using(Stream requestStream = state.Request.EndGetRequestStream(ar))
+                using(FileStream fs = new FileStream(state.FilePath,FileMode.Open,FileAccess.Read))
+                {
+                    requestStream.Write(state.PostHeaderBytes,0,state.PostHeaderBytes.Length);
+                    byte[] buffer = new byte[4096];
+                    long temp = 0;
+                    int size = 0;
+                    while((size = fs.Read(buffer,0,buffer.Length))>0)
+                    {
+                        requestStream.Write(buffer,0,size);
+                        temp += size;
+                        if(httpUploadProgress != null)
+                            httpUploadProgress(temp*1f/length,state.FilePath.GetHashCode());
+                    }
+                    requestStream.Write(state.BoundaryBytes,0,state.BoundaryBytes.Length);
+                }
+                state.Request.BeginGetResponse(new AsyncCallback(getResponseStream), state);
+            }
+            catch(Exception ex)
+            {
+                if(httpUploadError != null)
+                    httpUploadError(ex,ex.ToString());
+            }
         }
         /// <summary>
-        /// 异步获取回复流的回调
+        /// 异步获取回复流的回调：下载时写入文件，上传时读取服务器回复
         /// </summary>
         /// <param name="ar"></param>
         private void getResponseStream(IAsyncResult ar)
         {
+            HttpAsyncState state = (HttpAsyncState)ar.AsyncState;
+            try
+            {
+                using(WebResponse response = state.Request.EndGetResponse(ar))
+                using(Stream srm = response.GetResponseStream())
+                {
+                    if(state.SaveFile == null)
+                    {
+                        using(StreamReader reader = new StreamReader(srm))
+                        {
+                            string line = reader.ReadLine();
+                            if(uploadResponseMessage != null)
+                                uploadResponseMessage(line);
+                        }
+                        return ;
+                    }
+                    long contentLength = response.ContentLength;
+                    long total = 0;
+                    int read_Bytes = 0;
+                    byte[] buffer = new byte[4096];
+                    using(FileStream fs = new FileStream(state.SaveFile, FileMode.Create, FileAccess.Write))
+                    {
+                        while((read_Bytes = srm.Read(buffer, 0, buffer.Length))>0)
+                        {
+                            fs.Write(buffer, 0, read_Bytes);
+                            total += read_Bytes;
+                            if(httpDownloadProgress != null)
+                                httpDownloadProgress(total * 1.0f / contentLength, state.Url.GetHashCode(), false);
+                        }
+                    }
+                    if(httpDownloadProgress != null)
+                        httpDownloadProgress(1, state.Url.GetHashCode(), true);
+                }
+            }
+            catch(Exception ex)
+            {
+                if(state.SaveFile == null)
+                {
+                    if(httpUploadError != null)
+                        httpUploadError(ex,ex.ToString());
+                }
+                else if(httpDownloadError != null)
+                    httpDownloadError(ex,ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// 异步请求在回调之间传递的状态，SaveFile为空时是上传
+        /// </summary>
+        private class HttpAsyncState
+        {
+            public HttpWebRequest Request;
+            public string Url;
+            public string SaveFile;
+            public string FilePath;
+            public byte[] PostHeaderBytes;
+            public byte[] BoundaryBytes;
         }
 
         #endregion 私有方法

@@ -1,0 +1,78 @@
+// The start: a console host that does Unity's part (the scene, the frames) and the native app's
+// part (its UnitySendMessage calls, what the camera sees) for the app's scripts. Not part of the app.
+using System;
+using System.IO;
+using UnityEngine;
+using Vuforia;
+
+public static class Program
+{
+    public static void Main()
+    {
+        string dataPath = Environment.GetEnvironmentVariable("DATA_PATH");
+        Application.persistentDataPath = Path.GetFullPath(string.IsNullOrEmpty(dataPath) ? "data" : dataPath);
+        Directory.CreateDirectory(Application.persistentDataPath);
+        string serverRootURL = Environment.GetEnvironmentVariable("SERVER_ROOT_URL");
+        if (!string.IsNullOrEmpty(serverRootURL))
+        {
+            GlobalVariables.ServerRootURL = serverRootURL;
+        }
+
+        HostScene.Build();
+        EngineLoop.Step();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Run(line.Trim());
+            EngineLoop.Step();
+        }
+    }
+
+    /// <summary>
+    /// Runs one command: OBJECT METHOD [ARG], track NAME, lose NAME, wait SECONDS; # starts a comment.
+    /// </summary>
+    public static void Run(string line)
+    {
+        if (line.Length == 0 || line.StartsWith("#"))
+        {
+            return;
+        }
+        string[] parts = line.Split(new[] { ' ' }, 3);
+        if (parts.Length == 2 && (parts[0] == "track" || parts[0] == "lose"))
+        {
+            foreach (TrackableBehaviour tb in TrackerManager.Instance.GetStateManager().GetTrackableBehaviours())
+            {
+                if (tb.TrackableName == parts[1])
+                {
+                    tb.ReportCameraStatus(parts[0] == "track");
+                    return;
+                }
+            }
+            Console.WriteLine("host: no target " + parts[1]);
+        }
+        else if (parts.Length == 2 && parts[0] == "wait")
+        {
+            EngineLoop.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
+        }
+        else if (parts.Length >= 2)
+        {
+            GameObject gobj = GameObject.Find(parts[0]);
+            if (gobj == null)
+            {
+                Console.WriteLine("host: no object " + parts[0]);
+            }
+            else if (parts.Length == 2)
+            {
+                gobj.SendMessage(parts[1]);
+            }
+            else
+            {
+                gobj.SendMessage(parts[1], parts[2]);
+            }
+        }
+        else
+        {
+            Console.WriteLine("host: unknown command " + line);
+        }
+    }
+}
