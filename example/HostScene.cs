@@ -39,7 +39,8 @@ public static class HostScene
         root.AddComponent<MELMEVIKChangeCameraDirection>();
         root.AddComponent<CaptuerScreen>();
         root.AddComponent<TrackStatisticsManager>();
-        root.AddComponent<LogCatchToolKit>();
+        // The scene sets the condition to the loader's bundle error, so other error logs are not reported.
+        root.AddComponent<LogCatchToolKit>().ConditionMessage = "加载本地ab资源出错";
         root.AddComponent<MyBackButtonManager>().UIBackButton = child(root, "UIBackButton");
 
         GameObject vr = new GameObject("VRManager");

@@ -41,16 +41,14 @@ public class NativeInteraction : MonoBehaviour
 		UnityActionSerialzer actSerialzer = new UnityActionSerialzer();
 		actSerialzer.actionNameIndex = (int)UnityActionEnum.UnityAction_SetFolders;
 		actSerialzer.actionNameString = UnityActionEnum.UnityAction_SetFolders.ToString();
-		// Values are crossed between keys: ARTargetInfoFolderPath carries the assets path and
-		// AssetsFolderPath carries the AR target info path.
 		actSerialzer.objects = new
 		{
 			DataSetFolderPath = GlobalVariables.DataSetFolderPathRelative,
 			DataSetFoldername = Path.GetFileName(GlobalVariables.DataSetFolderPathRelative),
-			ARTargetInfoFolderPath = GlobalVariables.AssetsFolderPathRelative,
-			ARTargetInfoFoldername = Path.GetFileName(GlobalVariables.AssetsFolderPathRelative),
-			AssetsFolderPath = GlobalVariables.ARTargetInfoFolderPathRelative,
-			AssetsFoldername = Path.GetFileName(GlobalVariables.ARTargetInfoFolderPathRelative),
+			ARTargetInfoFolderPath = GlobalVariables.ARTargetInfoFolderPathRelative,
+			ARTargetInfoFoldername = Path.GetFileName(GlobalVariables.ARTargetInfoFolderPathRelative),
+			AssetsFolderPath = GlobalVariables.AssetsFolderPathRelative,
+			AssetsFoldername = Path.GetFileName(GlobalVariables.AssetsFolderPathRelative),
 			ScreenShotPath = Application.persistentDataPath + "/Shots",
 			ScreenShotFoldername = "Shots"
 		};

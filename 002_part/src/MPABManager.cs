@@ -141,7 +141,7 @@ public class MPABManager : MonoBehaviour
             {
                 try
                 {
-                    ARTrackableModel tempARTM2 = DSABGlobalVariables.GetARTrackableModelByTrackableName(tempARTM.TrackableBehaviour.gameObject.name);
+                    ARTrackableModel tempARTM2 = DSABGlobalVariables.GetARTrackableModelByTrackableName(tempARTM.TrackableBehaviour.TrackableName);
                     tempARTM2.mAssetBundle = info.assetBundle;
                 }
                 catch
