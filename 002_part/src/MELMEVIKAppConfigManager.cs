@@ -20,10 +20,8 @@ public class MELMEVIKAppConfigManager : MonoBehaviour
 
     private bool judgeIfFirstUse()
     {
-        if (xmlToolKit == null)
-        {
-            xmlToolKit = XMLToolKit.getInstance(configPath);
-        }
+        // XMLToolKit is one instance whose file path others change, so it is pointed at the config each time.
+        xmlToolKit = XMLToolKit.getInstance(configPath);
         // Creating the file here means the first check returns false, which CheckIsFirstUsed
         // treats as first use.
         if (!File.Exists(configPath))
@@ -41,10 +39,8 @@ public class MELMEVIKAppConfigManager : MonoBehaviour
     [ContextMenu("设置为已使用过")]
     public void SetFirestUseValue()
     {
-        if (xmlToolKit == null)
-        {
-            xmlToolKit = XMLToolKit.getInstance(configPath);
-        }
+        // XMLToolKit is one instance whose file path others change, so it is pointed at the config each time.
+        xmlToolKit = XMLToolKit.getInstance(configPath);
         if (!File.Exists(configPath))
         {
             xmlToolKit.CreateXML(Application.persistentDataPath, configFileName);
@@ -54,10 +50,8 @@ public class MELMEVIKAppConfigManager : MonoBehaviour
 
     public void SetCameraFocusModel(int modelInt)
     {
-        if (xmlToolKit == null)
-        {
-            xmlToolKit = XMLToolKit.getInstance(configPath);
-        }
+        // XMLToolKit is one instance whose file path others change, so it is pointed at the config each time.
+        xmlToolKit = XMLToolKit.getInstance(configPath);
         if (!File.Exists(configPath))
         {
             xmlToolKit.CreateXML(Application.persistentDataPath, configFileName);
@@ -77,6 +71,7 @@ public class MELMEVIKAppConfigManager : MonoBehaviour
         {
             return -1;
         }
+        xmlToolKit = XMLToolKit.getInstance(configPath);
          string focusMode=xmlToolKit.GetValue("focusmodel");
         if (string.IsNullOrEmpty(focusMode))
         {
