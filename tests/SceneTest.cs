@@ -49,13 +49,15 @@ public abstract class SceneTest : IDisposable
     {
         foreach (Type type in typeof(NativeInteraction).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
             foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (typeof(Delegate).IsAssignableFrom(f.FieldType) || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && !f.IsInitOnly && type.Name != "PinYinLetterToolKit"))
+                if (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+                    || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && !f.IsInitOnly && type.Name != "PinYinLetterToolKit"))
                     f.SetValue(null, null);
         ABMemoryManager<ARTrackableModel>.ClearMemoryARTrackableMobelList();
         ABMemoryManager<ARTrackableModel>.MemoryListMaxCount = 2;
         DSABGlobalVariables.CurrentARTrackableModel = null;
         MELMEVIKTrackableManager.CurrentTrackedEventHandler = null;
         GlobalVariables.ServerRootURL = string.Empty;
+        MELMEVIKCameraManager.CurrentCameraDirection = MELMEVIKCameraDirectionEnum.CAMERA_BACK;
     }
 
     void OnLog(string condition, string stackTrace, LogType type)

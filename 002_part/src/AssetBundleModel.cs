@@ -189,8 +189,9 @@ public class AssetBundleModel{
 			return null;
 		}
 		JsonData assetJsonData = JsonMapper.ToObject<JsonData> (assetJsonString);
-		// An empty JSON array or object also gives null; this is tested on its serialized text.
-		if (assetJsonData == null || assetJsonData.ToString ().Equals (string.Empty) || assetJsonData.ToString ().Equals ("[]") || assetJsonData.ToString ().Equals ("{}")) {
+		// An empty JSON array or object also gives null; this is tested on its serialized text
+		// (ToJson; ToString gives a type name, and an empty object serializes to "").
+		if (assetJsonData == null || assetJsonData.ToJson ().Equals (string.Empty) || assetJsonData.ToJson ().Equals ("[]") || assetJsonData.ToJson ().Equals ("{}")) {
 			return null;
 		}
 
@@ -220,7 +221,7 @@ public class AssetBundleModel{
 	{
 
 		// Same checks and mapping as the string overload; keep the two in step when adding fields.
-		if (assetJsonData == null || assetJsonData.ToString ().Equals (string.Empty) || assetJsonData.ToString ().Equals ("[]") || assetJsonData.ToString ().Equals ("{}")) {
+		if (assetJsonData == null || assetJsonData.ToJson ().Equals (string.Empty) || assetJsonData.ToJson ().Equals ("[]") || assetJsonData.ToJson ().Equals ("{}")) {
 			return null;
 		}
 

@@ -285,8 +285,7 @@ public class MPABManager : MonoBehaviour
              ActionGameObject = actionGameObject, Object = param
         });
 
-        // A negative download count is also lifted to 0 here, so the next download adds 2 to 0
-        // instead of to -1.
+        // A negative download count is also lifted to 0 here, as the next download would do.
         if (ab_DownCount < 0)
         {
             ab_DownCount = 0;
@@ -471,10 +470,9 @@ public class MPABManager : MonoBehaviour
         if (assetBundleModel == null) return;
 
 
-        // ab_DownCount also uses -1 as idle. For a single download started from idle, -1 + 2 = 1,
-        // and the one save-complete callback brings it to 0, which sends the finished message to
-        // the host.
-        ab_DownCount += 2;//由于下载之前需要在下载之前，需要首先将AppCore项目中的通过unity中的JAVA代码下载全部AB资源，向jar中更新所有状态
+        // ab_DownCount also uses -1 as idle: it is lifted to 0, each download adds one and each
+        // save-complete or error callback takes one off, so the batch reports when it reaches 0.
+        ab_DownCount = Math.Max(ab_DownCount, 0) + 1;
         ABDownTool.Instance.StartDownLoadFrom(GlobalVariables.ServerRootURL + assetBundleModel.abPath, GlobalVariables.AssetsFolderPathRelative + "/" + Path.GetFileName(assetBundleModel.abPath), assetBundleModel);
         Debug.LogWarning("要下载的AB资源文件URL路径:"+ GlobalVariables.ServerRootURL + assetBundleModel.abPath);
     }

@@ -136,6 +136,7 @@ public class MPDSManager : MonoBehaviour
         {
             return;
         }
+        loadDataSetFileError = false;
         List<DataSetModel> datasetList = new List<DataSetModel>();
         for (int i = 0; i < dsArray.Length; i++)
         {
@@ -179,8 +180,7 @@ public class MPDSManager : MonoBehaviour
             NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = 4, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), status = -1, message = "To be loaded DS List is null, donot to be continue,you should check transmitted parameters by Native Code.  ::" + UnityActionEnum.UnityAction_LoadDataSet });
             return;
         }
-        // The error flag is reset only on this path; the string[] overload keeps whatever value
-        // the last load left.
+        // The error flag is reset for each new load, here and in the string[] overload.
         loadDataSetFileError = false;
         List<DataSetModel> datasetList = parseJsonToDataSetModelList(dsJsonString);
         loadDSToScene(datasetList);
@@ -333,9 +333,9 @@ public class MPDSManager : MonoBehaviour
             #region
             if (MPABManager.Instance != null)
             {
-                // First() throws when no trackable was collected, for example if every behaviour
-                // was skipped as a preset.
-                MPABManager.Instance.LoadAssetBundleWithAssetMemoryManager(DSABGlobalVariables.DynamicTrackableBehaviourList.First());
+                // Null when no trackable was collected, for example if every behaviour was skipped
+                // as a preset; the load then does nothing.
+                MPABManager.Instance.LoadAssetBundleWithAssetMemoryManager(DSABGlobalVariables.DynamicTrackableBehaviourList.FirstOrDefault());
             }
             #endregion
             Debug.LogWarning("DataSet动态加载完成=======================");

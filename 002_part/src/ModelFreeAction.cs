@@ -59,6 +59,9 @@ public class ModelFreeAction : MonoBehaviour {
             // so each field must be filled for the axis it lands in.
             yAxisRotation = X_Axis_ResetValue;
             xAxisRotation = Y_Axis_ResetValue;
+            // LateUpdate rebuilds the position from the moves, so they are reset too.
+            xAxisMove = Position_ResetValue.x;
+            yAxisMove = Position_ResetValue.y;
         }
     }
 

@@ -58,7 +58,7 @@ public class MyChangeModelManager : MonoBehaviour
     void MELMEVIKTrackableManager_trackedListEvent(int listLength, List<Vuforia.DefaultTrackableEventHandler> trackedEventList)
     {
         // Only the most recently tracked target, the last in the list, counts. An empty list or
-        // another target clears the shared control's manager.
+        // another target clears the shared control if it holds this manager.
         if (listLength > 0 && trackedEventList.Last().TrackableName == SelfTrackableFlagString)
         {
             // The buttons are offered only when there are at least two models to switch between.
@@ -76,7 +76,7 @@ public class MyChangeModelManager : MonoBehaviour
         }
         else
         {
-            if (MyChangeModelControl.Instance != null)
+            if (MyChangeModelControl.Instance != null && MyChangeModelControl.Instance.ChangeModelManager == this)
             {
                 MyChangeModelControl.Instance.SetCurrentChangeModelManager(null);
             }

@@ -124,8 +124,10 @@ namespace ValnoLor
             Thread postwebrequest = new Thread(new ThreadStart(()=>
                                                                {
                 // Uri and request creation run inside the worker but outside its try, so a
-                // malformed url throws on the background thread and never reaches httpUploadError.
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(url));
+                // malformed url is reported here and the file closed.
+                HttpWebRequest request;
+                try { request = (HttpWebRequest)WebRequest.Create(new Uri(url)); }
+                catch(Exception ex) { if(httpUploadError != null) httpUploadError(ex,ex.ToString()); r.Close(); return ; }
                 if(request == null)
                 {
                     if(httpUploadError != null)
@@ -235,7 +237,9 @@ namespace ValnoLor
                     httpDownloadError(new ArgumentException("要保存的路径或文件名不能为空!"),"要保存的路径或文件名不能为空!");
             }
             // The request is created on the caller's thread, so a malformed url throws here into
-            // the catch below. Errors raised later inside the worker thread are not caught by it.
+            // the catch below. Errors raised later inside the worker thread are caught there.
+            try
+            {
             var request = (HttpWebRequest)WebRequest.Create(new Uri(url));
             if(request == null)
             {
@@ -243,10 +247,10 @@ namespace ValnoLor
                     httpDownloadError(new ArgumentException("创建文件下载连接出错，下载URL不存在或不可用!"),"创建文件下载连接出错，下载URL不存在或不可用!");
                 return ;
             }
-            try
-            {
                 Thread t = new Thread(new ThreadStart(()=>
                 {
+                  try
+                  {
                     var response = request.GetResponse();
                     long contentLength = response.ContentLength;
                     using(Stream srm = response.GetResponseStream())
@@ -255,9 +259,7 @@ namespace ValnoLor
                         int read_Bytes = 0;
                         int bufferLength = 4096;
                         byte[] buffer = new byte[bufferLength];
-                        // OpenOrCreate does not truncate. A shorter download over an existing
-                        // longer file leaves its old tail bytes in place.
-                        using (FileStream fs = new FileStream(saveFilePath + "/" + saveName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                        using (FileStream fs = new FileStream(saveFilePath + "/" + saveName, FileMode.Create, FileAccess.ReadWrite))
                         {
                             while ((read_Bytes=srm.Read(buffer, 0, bufferLength))>0)
                             {
@@ -274,6 +276,12 @@ namespace ValnoLor
                         if (httpDownloadProgress != null)
                             httpDownloadProgress(1, url.GetHashCode(), true);
                     }
+                  }
+                  catch(Exception ex)
+                  {
+                    if(httpDownloadError != null)
+                        httpDownloadError(ex,ex.ToString());
+                  }
                 }));
                 t.IsBackground = true;
                 t.Start();
@@ -401,8 +409,12 @@ namespace ValnoLor
                         using(Stream stream = request.GetRequestStream())//获取请求流
                         {
                             stream.Write(headerBytes,0,headerBytes.Length);
+                            // Not every runtime's request stream takes timeouts (it throws there).
+                            if(stream.CanTimeout)
+                            {
                             stream.ReadTimeout = timeOut;
                             stream.WriteTimeout = timeOut;
+                            }
                             var response = request.GetResponse();
                             if(response == null)
                             {

@@ -13,6 +13,10 @@ namespace ValnoLor
         /// letter whose entry repeats the next one never matches, because its range is empty.
         /// </summary>
         private static readonly int[] areacode = { 45217, 45253, 45761, 46318, 46826, 47010, 47297, 47614, 48119, 48119, 49062, 49324, 49896, 50371, 50614, 50622, 50906, 51387, 51446, 52218, 52698, 52698, 52698, 52980, 53689, 54481 };
+        static PinYinLetterToolKit()
+        {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+        }
         private static readonly string[] letterArray = { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P", "Q", "R", "S", "T", "U", "V", "W", "X", "Y", "Z" };
 
         /// <summary>
@@ -82,9 +86,10 @@ namespace ValnoLor
         }
         private static string getPinYinFirstLetter(string str)
         {
-            // The result depends on the system default encoding; an encoding that gives one byte
-            // for this character falls through to "@".
-            byte[] array = System.Text.Encoding.Default.GetBytes(str);
+            // The area codes are GB2312 codes, so the character is encoded as GB2312 whatever the
+            // system default encoding is; a character GB2312 lacks gives one byte and falls
+            // through to "@".
+            byte[] array = System.Text.Encoding.GetEncoding("GB2312").GetBytes(str);
             if (array.Length > 1)
             {
                 int i = (short)(array[0]);
