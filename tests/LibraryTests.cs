@@ -97,10 +97,11 @@ public class LibraryTests : SceneTest
         b.transform.SetParent(parent.transform);
         new GameObject("grandchild").transform.SetParent(a.transform);
 
-        Assert.Equal(new[] { a, b }, parent.GetChildrens());
-        Assert.Equal(new[] { a, b }, owner.GetAllChildren());
         UnityGameObjectControl.SetGameObjectState(new[] { a, b, null }, false);
         Assert.False(a.activeSelf || b.activeSelf);
+        // Inactive children are listed too (VRManager shows its hidden children so).
+        Assert.Equal(new[] { a, b }, parent.GetChildrens());
+        Assert.Equal(new[] { a, b }, owner.GetAllChildren());
         owner.SetGameObjectState(new[] { b }, true);
         UnityGameObjectControl.SetGameObjectState(a, true);
         Assert.True(a.activeSelf && b.activeSelf);
