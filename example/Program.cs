@@ -12,11 +12,9 @@ public static class Program
         string dataPath = Environment.GetEnvironmentVariable("DATA_PATH");
         Application.persistentDataPath = Path.GetFullPath(string.IsNullOrEmpty(dataPath) ? "data" : dataPath);
         Directory.CreateDirectory(Application.persistentDataPath);
+        // The server is on this machine, never the address built into GlobalVariables.
         string serverRootURL = Environment.GetEnvironmentVariable("SERVER_ROOT_URL");
-        if (!string.IsNullOrEmpty(serverRootURL))
-        {
-            GlobalVariables.ServerRootURL = serverRootURL;
-        }
+        GlobalVariables.ServerRootURL = string.IsNullOrEmpty(serverRootURL) ? "http://127.0.0.1:8080" : serverRootURL;
 
         HostScene.Build();
         EngineLoop.Step();

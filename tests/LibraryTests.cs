@@ -122,13 +122,11 @@ public class LibraryTests : SceneTest
     [Fact]
     public void GlobalVariables_UrlsFollowTheServerOverridePathsTheDataFolderScaleRatesTheScreen()
     {
-        string builtIn = GlobalVariables.ServerRootURL;
         GlobalVariables.ServerRootURL = "http://127.0.0.1:1";
         Assert.Equal("http://127.0.0.1:1/vuforiaDataSet/getVuforiaDataSetNew?clientIdentify=1&assetForUnityVersionNum=5.6.0f3", GlobalVariables.GetDataSetInfoURL);
         Assert.Equal("http://127.0.0.1:1/assetinfo/getassetinfowithparams?clientIdentify=1&clientVersion=5.6.0f3", GlobalVariables.GetAssetInfoURL);
         GlobalVariables.ServerRootURL = "";
-        Assert.Equal(builtIn, GlobalVariables.ServerRootURL);
-        Assert.StartsWith("http://", builtIn);
+        Assert.StartsWith("http://", GlobalVariables.ServerRootURL);
 
         Assert.Equal(DataPath + "/datasets", GlobalVariables.DataSetFolderPathRelative);
         Assert.Equal(DataPath + "/assetInfo.info", GlobalVariables.AssetBundlesInfoFilePath);

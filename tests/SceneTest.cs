@@ -56,7 +56,8 @@ public abstract class SceneTest : IDisposable
         ABMemoryManager<ARTrackableModel>.MemoryListMaxCount = 2;
         DSABGlobalVariables.CurrentARTrackableModel = null;
         MELMEVIKTrackableManager.CurrentTrackedEventHandler = null;
-        GlobalVariables.ServerRootURL = string.Empty;
+        // A closed port on this machine, so that no test reaches the address built into GlobalVariables.
+        GlobalVariables.ServerRootURL = "http://127.0.0.1:1";
         MELMEVIKCameraManager.CurrentCameraDirection = MELMEVIKCameraDirectionEnum.CAMERA_BACK;
     }
 
