@@ -97,21 +97,8 @@ namespace ValnoLor
         /// <param name="cookies">Cookies集合，没有则可不填</param>
         public void UploadFile(string url, string filePath, string saveName, CookieCollection cookies = null, int timeOut = 600000)
         {
-            // Only an exact empty string is rejected here; a null path falls through to
-            // File.Exists, which returns false and reports the "not found" error instead.
-            if(filePath == string.Empty)
-            {
-                if(httpUploadError != null)
-                    httpUploadError(new ArgumentException("文件路径名称不能为空"),"文件路径名称不能为空！");
+            if(!checkUploadArguments(filePath))
                 return ;
-            }
-
-            if(!File.Exists(filePath))
-            {
-                if(httpUploadError != null)
-                    httpUploadError(new ArgumentException("未找到指定文件"),"没有找到要上传的文件！");
-                return ;
-            }
 
             // The file is opened on the calling thread, but the stream and reader are closed only
             // in the worker's finally block, so they stay open until the upload thread ends.
@@ -223,19 +210,8 @@ namespace ValnoLor
         /// <param name="saveName">保存的文件名</param>
         public void DownloadFile(string url,string saveFilePath,string saveName)
         {
-            if(url == string.Empty)
-            {
-                if(httpDownloadError != null)
-                    httpDownloadError(new ArgumentException("要下载的文件URL不能为空!"),"要下载的文件URL不能为空!");
+            if(!checkDownloadArguments(url, saveFilePath, saveName))
                 return ;
-            }
-            // An empty folder or file name is reported, but execution continues and still tries to
-            // download and save.
-            if(saveFilePath == string.Empty || saveName == string.Empty)
-            {
-                if(httpDownloadError != null)
-                    httpDownloadError(new ArgumentException("要保存的路径或文件名不能为空!"),"要保存的路径或文件名不能为空!");
-            }
             // The request is created on the caller's thread, so a malformed url throws here into
             // the catch below. Errors raised later inside the worker thread are caught there.
             try
@@ -301,17 +277,8 @@ namespace ValnoLor
         /// <param name="saveName">保存的文件名</param>
         public void DownloadFileAsync(string url,string saveFilePath,string saveName)
         {
-            if(url == string.Empty)
-            {
-                if(httpDownloadError != null)
-                    httpDownloadError(new ArgumentException("要下载的文件URL不能为空!"),"要下载的文件URL不能为空!");
+            if(!checkDownloadArguments(url, saveFilePath, saveName))
                 return ;
-            }
-            if(saveFilePath == string.Empty || saveName == string.Empty)
-            {
-                if(httpDownloadError != null)
-                    httpDownloadError(new ArgumentException("要保存的路径或文件名不能为空!"),"要保存的路径或文件名不能为空!");
-            }
             try
             {
                 var request = (HttpWebRequest)WebRequest.Create(new Uri(url));
@@ -332,18 +299,8 @@ namespace ValnoLor
         /// <param name="saveName">上传文件保存的名字</param>
         public void UploadFileAsync(string url,string filePath,string saveName)
         {
-            if(filePath == string.Empty)
-            {
-                if(httpUploadError != null)
-                    httpUploadError(new ArgumentException("文件路径名称不能为空"),"文件路径名称不能为空！");
+            if(!checkUploadArguments(filePath))
                 return ;
-            }
-            if(!File.Exists(filePath))
-            {
-                if(httpUploadError != null)
-                    httpUploadError(new ArgumentException("未找到指定文件"),"没有找到要上传的文件！");
-                return ;
-            }
             try
             {
                 HttpAsyncState state = new HttpAsyncState { FilePath = filePath };
@@ -567,6 +524,50 @@ namespace ValnoLor
         #endregion 公共方法
 
         #region 私有方法
+
+        /// <summary>
+        /// 检查上传参数，出错时触发上传错误事件并返回false
+        /// </summary>
+        private bool checkUploadArguments(string filePath)
+        {
+            // Only an exact empty string is rejected here; a null path falls through to
+            // File.Exists, which returns false and reports the "not found" error instead.
+            if(filePath == string.Empty)
+            {
+                if(httpUploadError != null)
+                    httpUploadError(new ArgumentException("文件路径名称不能为空"),"文件路径名称不能为空！");
+                return false;
+            }
+
+            if(!File.Exists(filePath))
+            {
+                if(httpUploadError != null)
+                    httpUploadError(new ArgumentException("未找到指定文件"),"没有找到要上传的文件！");
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 检查下载参数，出错时触发下载错误事件；只有URL为空时返回false
+        /// </summary>
+        private bool checkDownloadArguments(string url,string saveFilePath,string saveName)
+        {
+            if(url == string.Empty)
+            {
+                if(httpDownloadError != null)
+                    httpDownloadError(new ArgumentException("要下载的文件URL不能为空!"),"要下载的文件URL不能为空!");
+                return false;
+            }
+            // An empty folder or file name is reported, but execution continues and still tries to
+            // download and save.
+            if(saveFilePath == string.Empty || saveName == string.Empty)
+            {
+                if(httpDownloadError != null)
+                    httpDownloadError(new ArgumentException("要保存的路径或文件名不能为空!"),"要保存的路径或文件名不能为空!");
+            }
+            return true;
+        }
 
         /// <summary>
         /// 生成上传文件的multipart头和分隔符
