@@ -97,7 +97,7 @@ public class HttpToolKitTests : SceneTest
         string reply = Next();
         Assert.Equal("reply POST:" + LocalHttp.Received.Split('\r')[0], reply);
         Assert.Contains("filename=\"保存.bin\"", LocalHttp.Received);
-        Assert.Contains("\r\n\r\nfile content\r\n--", LocalHttp.Received);
+        Assert.EndsWith("\r\n\r\nfile content\r\n" + LocalHttp.Received.Split('\r')[0] + "--\r\n", LocalHttp.Received);
         Assert.NotEmpty(progress);
         Assert.All(progress, p => Assert.InRange(p, 0.01f, 1f));
     }

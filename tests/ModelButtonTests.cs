@@ -121,7 +121,7 @@ public class ModelButtonTests : SceneTest
         Assert.True(intro.isPlaying);
 
         EngineLoop.Run(0.1f);
-        Assert.Contains("Animator Model: trigger spin", Logs);
+        Assert.Single(Logs, l => l == "Animator Model: trigger spin");
         Assert.Empty(ShownButtons());
 
         // "-1": no follow-up trigger.

@@ -15,11 +15,11 @@ public class TrackedContentTests : SceneTest
         EngineLoop.Run(0.5f);
     }
 
-    static GameObject Child(GameObject parent, string name, MELMEVIKTrackWithCAMDirectionTagEnum tag = MELMEVIKTrackWithCAMDirectionTagEnum.NONE)
+    static GameObject Child(GameObject parent, string name, MELMEVIKTrackWithCAMDirectionTagEnum? tag = null)
     {
         GameObject gobj = new GameObject(name);
         gobj.transform.parent = parent.transform;
-        if (tag != MELMEVIKTrackWithCAMDirectionTagEnum.NONE) gobj.AddComponent<ARTrackTag>().SelfTag = tag;
+        if (tag != null) gobj.AddComponent<ARTrackTag>().SelfTag = tag.Value;
         return gobj;
     }
 
@@ -46,7 +46,11 @@ public class TrackedContentTests : SceneTest
         LoadTargets("t1");
         GameObject control = new GameObject("control");
         TrackedOutOfManager.Instance.TrackedOutOfControlGOB = new[] { control };
-        Content("t1", out GameObject back, out _, (root, ar) => root.GetComponent<AssetConfig>().TrackedOutOf_Scale = new Vector3(50, 50, 50));
+        Content("t1", out GameObject back, out _, (root, ar) =>
+        {
+            root.GetComponent<AssetConfig>().TrackedOutOf_Scale = new Vector3(50, 50, 50);
+            root.GetComponent<AssetConfig>().TrackedOutOf_Rotation = new Vector3(0, 90, 0);
+        });
         See("t1", true);
         Assert.Null(Copy());
 
@@ -54,6 +58,8 @@ public class TrackedContentTests : SceneTest
         GameObject copy = Copy();
         Assert.Same(GameObject.Find("NativeInteraction").transform, copy.transform.parent);
         Assert.Equal(Vector3.zero, copy.transform.localScale);
+        Quaternion turned = copy.transform.localRotation;
+        Assert.Equal((0f, 0.707f, 0f, 0.707f), ((float)Math.Round(turned.x, 3), (float)Math.Round(turned.y, 3), (float)Math.Round(turned.z, 3), (float)Math.Round(turned.w, 3)));
         Assert.Equal(100f, copy.GetComponent<MouseMoveControl>().MaxScale);
         Assert.False(control.activeSelf);
         Assert.False(back.activeSelf);
@@ -100,6 +106,14 @@ public class TrackedContentTests : SceneTest
         See("t1", true);
         See("t1", false);
         Assert.NotNull(Copy());
+
+        // Found again during the grow delay: the stop ends the start, and nothing of it lands afterwards.
+        EngineLoop.Run(0.1f);
+        See("t1", true);
+        Messages.Clear();
+        EngineLoop.Run(1.3f);
+        Assert.Empty(Statuses("UnityAction_StartTrackedOutOf"));
+        Assert.Equal(Vector3.zero, TrackedOutOfManager.Instance.OutOfCamera.transform.localPosition);
     }
 
     [Fact]

@@ -81,9 +81,10 @@ public class TrackingTests : SceneTest
     [Fact]
     public void FoundTarget_MissingOrWrongBundleAskedForDownload_ExternalAssetHandedOn()
     {
-        LoadBooks(("cat", "1"), ("dog", "2"), ("owl", "3"));
+        WriteDataSet("Books", "cat", "dog", "owl");
+        Call("UnityCallBackLoadDSToScene", DataSetJson(7, "Books", ("cat", "1"), ("dog", "2"), ("owl", "3")).Replace("\"assetId\":3,", "\"assetId\":3,\"abType\":2,"));
+        EngineLoop.Run(1f);
         WriteBundle("dog.assetbundle");
-        DSABGlobalVariables.GetARTrackableModelByTrackableName("owl").AssetBundleModel.abType = 2;
         MPDSManager.Instance.CheckAllAssetBundleState(true);
         Messages.Clear();
 

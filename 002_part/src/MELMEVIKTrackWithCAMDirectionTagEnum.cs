@@ -3,10 +3,6 @@
 /// </summary>
 public enum MELMEVIKTrackWithCAMDirectionTagEnum
 {
-    /// <summary>
-    /// 未标记（默认）
-    /// </summary>
-    NONE,
     CAM_FRONT,
     CAM_BACK
 }

@@ -500,6 +500,10 @@ public class TrackedOutOfManager : MonoBehaviour
             message = "Stop Tracked out of start...",
         });
 
+        // Ends the orthoShow that StartTrackedOutOf may have left waiting, so none of it lands
+        // after the stop.
+        StopAllCoroutines();
+
         this.SetGameObjectState(TrackedOutOfControlGOB, true);
 
         // Restarts the tracker that StartTrackedOutOf(true) may have stopped.

@@ -734,6 +734,10 @@ public class MPDSManager : MonoBehaviour
                                 abm.descp = (string)jdata4["descp"];
                                 abm.abZipPath = (string)jdata4["abZipPath"];
                                 abm.abZipMd5 = (string)jdata4["abZipMd5"];
+                                if (jdata4.ContainsKey("abType"))
+                                {
+                                    abm.abType = (int)jdata4["abType"];
+                                }
 
                                 // The parent data set and trackable ids are copied onto the asset
                                 // model so it can be traced back to them.

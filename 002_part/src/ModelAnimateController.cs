@@ -13,12 +13,11 @@ public class ModelAnimateController : MonoBehaviour
 	public bool AutoGetButtons = true;
 
 
-	void Start()
+	void showButtons()
 	{
 		if (AutoGetButtons)
 			getButtons();
-		// Runs each time the object is enabled because OnEnable calls Start; Unity also calls
-		// Start once on its own, so the first activation can run this twice.
+		// Runs each time the object is enabled, the first time included, because OnEnable calls it.
 		StartCoroutine(delayAddButtons());
 	}
 
@@ -56,6 +55,6 @@ public class ModelAnimateController : MonoBehaviour
 
 	void OnEnable()
 	{
-		Start();
+		showButtons();
 	}
 }

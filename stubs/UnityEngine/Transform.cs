@@ -10,7 +10,9 @@ namespace UnityEngine
         Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition { get; set; } = Vector3.zero;
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        Quaternion localRotationValue = Quaternion.identity;
+        /// <summary>A rotation set here is normalised, as the engine does; one of zero length is no rotation.</summary>
+        public Quaternion localRotation { get => localRotationValue; set => localRotationValue = Normalized(value); }
         public Vector3 localScale { get; set; } = Vector3.one;
 
         internal Transform() { }
@@ -49,7 +51,12 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => parentValue == null ? localRotation : parentValue.rotation * localRotation;
-            set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
+            set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * Normalized(value);
+        }
+        static Quaternion Normalized(Quaternion q)
+        {
+            float n = (float)System.Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+            return n < 1e-6f ? Quaternion.identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
         public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
         public Vector3 forward => rotation * Vector3.forward;

@@ -581,7 +581,7 @@ namespace ValnoLor
             // This is the closing delimiter and it is sent after the file bytes. Its length counts
             // toward ContentLength below, so any change to its text must keep the length sum
             // exact.
-            boundaryBytes = System.Text.Encoding.ASCII.GetBytes("\r\n--"+strBoundary+"\r\n");
+            boundaryBytes = System.Text.Encoding.ASCII.GetBytes("\r\n--"+strBoundary+"--\r\n");
             StringBuilder sb = new StringBuilder();
 
             sb.Append("--");
