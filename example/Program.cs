@@ -50,7 +50,14 @@ public static class Program
         }
         else if (parts.Length == 2 && parts[0] == "wait")
         {
-            EngineLoop.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
+            // Lets that much real time pass, a frame's time between frames, as a player would, so that
+            // what runs in the background (WWW's downloads) gets the time the wait names.
+            int frames = (int)Math.Ceiling(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) / EngineLoop.FrameTime - 1e-3);
+            for (int i = 0; i < frames; i++)
+            {
+                EngineLoop.Step();
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(EngineLoop.FrameTime));
+            }
         }
         else if (parts.Length >= 2)
         {

@@ -72,8 +72,9 @@ public class DownloadTests : SceneTest, IDisposable
     public void DownLoadAll_FetchesOnlyTheMissingBundle_ReportsAndItLoadsByPath()
     {
         LoadTargets();
-        MPABManager.Instance.DownLoadAllAssetBundleFromServer();
-        RunUntilSent(1);
+        // As a piped host session runs it: the wait lets the download's time pass.
+        Program.Run("NativeInteraction DownLoadAllAssetBundleFromServer");
+        Program.Run("wait 2");
 
         Assert.Equal(new[] { "/ab/t1.assetbundle" }, requested);
         Assert.Equal("one", File.ReadAllText(BundlePath("t1")));
