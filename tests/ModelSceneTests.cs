@@ -115,6 +115,7 @@ public class ModelSceneTests : SceneTest
         GameObject room = Assert.Single(vr.VRRoot.GetChildrens());
         Assert.StartsWith("room", room.name);
         Assert.True(room.transform.localScale == new Vector3(100, 100, 100));
+        Assert.Equal(Quaternion.identity, room.transform.localRotation);
         Assert.Equal(8, room.layer);
         var move = room.GetComponent<MouseMoveControl>();
         Assert.Same(vr.VRCamera, move.Camera);
