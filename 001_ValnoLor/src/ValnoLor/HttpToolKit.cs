@@ -144,21 +144,7 @@ namespace ValnoLor
                 {
                     using(Stream requestStream = request.GetRequestStream())
                     {
-                        int bufferLength= 4096;
-                        byte[] buffer = new byte[bufferLength];
-                        long temp = 0;
-                        requestStream.Write(postHeaderBytes,0,postHeaderBytes.Length);
-                        int size =0;//实际读取字节大小
-                        while((size = r.Read(buffer,0,bufferLength))>0)
-                        {
-                            requestStream.Write(buffer,0,size);
-                            buffer.Initialize();
-                            temp += size;
-                            if(httpUploadProgress != null)
-                                httpUploadProgress(temp*1f/length,filePath.GetHashCode());
-                        }
-
-                        requestStream.Write(boundaryBytes,0,boundaryBytes.Length);
+                        writeMultipartBody(requestStream, r.BaseStream, postHeaderBytes, boundaryBytes, length, filePath);
 
                         // The response is requested only after the whole body, closing boundary
                         // included, has been written.
@@ -171,17 +157,7 @@ namespace ValnoLor
                                 return ;
                             }
                         }
-                        using(Stream s = response.GetResponseStream())
-                        {
-                            using(StreamReader reader = new StreamReader(s))
-                            {
-                                // Only the first line of the reply body reaches
-                                // uploadResponseMessage; any further lines are dropped.
-                                string line = reader.ReadLine();
-                                if(uploadResponseMessage != null)
-                                    uploadResponseMessage(line);
-                            }
-                        }
+                        readUploadReply(response);
                     }
                 }
                 catch(Exception ex)
@@ -227,31 +203,7 @@ namespace ValnoLor
                 {
                   try
                   {
-                    var response = request.GetResponse();
-                    long contentLength = response.ContentLength;
-                    using(Stream srm = response.GetResponseStream())
-                    {
-                        long total = 0;
-                        int read_Bytes = 0;
-                        int bufferLength = 4096;
-                        byte[] buffer = new byte[bufferLength];
-                        using (FileStream fs = new FileStream(saveFilePath + "/" + saveName, FileMode.Create, FileAccess.ReadWrite))
-                        {
-                            while ((read_Bytes=srm.Read(buffer, 0, bufferLength))>0)
-                            {
-                                fs.Write(buffer, 0, read_Bytes);
-                                total += read_Bytes;
-                                buffer.Initialize();
-
-                                if (httpDownloadProgress != null)
-                                    httpDownloadProgress(total * 1.0f / contentLength, url.GetHashCode(), false);
-                            }
-                        }
-                        // Completion is signalled only after the file stream has been disposed, so
-                        // listeners can open the saved file safely.
-                        if (httpDownloadProgress != null)
-                            httpDownloadProgress(1, url.GetHashCode(), true);
-                    }
+                    saveResponse(request.GetResponse(), saveFilePath + "/" + saveName, url);
                   }
                   catch(Exception ex)
                   {
@@ -604,6 +556,77 @@ namespace ValnoLor
         }
 
         /// <summary>
+        /// 写出上传的multipart正文：头、文件内容、结束分隔符，并报告上传进度
+        /// </summary>
+        private void writeMultipartBody(Stream requestStream, Stream file, byte[] postHeaderBytes, byte[] boundaryBytes, long length, string filePath)
+        {
+            int bufferLength= 4096;
+            byte[] buffer = new byte[bufferLength];
+            long temp = 0;
+            requestStream.Write(postHeaderBytes,0,postHeaderBytes.Length);
+            int size =0;//实际读取字节大小
+            while((size = file.Read(buffer,0,bufferLength))>0)
+            {
+                requestStream.Write(buffer,0,size);
+                buffer.Initialize();
+                temp += size;
+                if(httpUploadProgress != null)
+                    httpUploadProgress(temp*1f/length,filePath.GetHashCode());
+            }
+
+            requestStream.Write(boundaryBytes,0,boundaryBytes.Length);
+        }
+
+        /// <summary>
+        /// 读取上传后服务器的回复
+        /// </summary>
+        private void readUploadReply(WebResponse response)
+        {
+            using(Stream s = response.GetResponseStream())
+            {
+                using(StreamReader reader = new StreamReader(s))
+                {
+                    // Only the first line of the reply body reaches
+                    // uploadResponseMessage; any further lines are dropped.
+                    string line = reader.ReadLine();
+                    if(uploadResponseMessage != null)
+                        uploadResponseMessage(line);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 把下载的回复保存到文件，并报告下载进度和完成
+        /// </summary>
+        private void saveResponse(WebResponse response, string saveFile, string url)
+        {
+            long contentLength = response.ContentLength;
+            using(Stream srm = response.GetResponseStream())
+            {
+                long total = 0;
+                int read_Bytes = 0;
+                int bufferLength = 4096;
+                byte[] buffer = new byte[bufferLength];
+                using (FileStream fs = new FileStream(saveFile, FileMode.Create, FileAccess.ReadWrite))
+                {
+                    while ((read_Bytes=srm.Read(buffer, 0, bufferLength))>0)
+                    {
+                        fs.Write(buffer, 0, read_Bytes);
+                        total += read_Bytes;
+                        buffer.Initialize();
+
+                        if (httpDownloadProgress != null)
+                            httpDownloadProgress(total * 1.0f / contentLength, url.GetHashCode(), false);
+                    }
+                }
+                // Completion is signalled only after the file stream has been disposed, so
+                // listeners can open the saved file safely.
+                if (httpDownloadProgress != null)
+                    httpDownloadProgress(1, url.GetHashCode(), true);
+            }
+        }
+
+        /// <summary>
         /// 异步获取请求流的回调
         /// </summary>
         /// <param name="ar"></param>
@@ -612,22 +635,10 @@ namespace ValnoLor
             HttpAsyncState state = (HttpAsyncState)ar.AsyncState;
             try
             {
-                long length = state.Request.ContentLength;
                 using(Stream requestStream = state.Request.EndGetRequestStream(ar))
                 using(FileStream fs = new FileStream(state.FilePath,FileMode.Open,FileAccess.Read))
                 {
-                    requestStream.Write(state.PostHeaderBytes,0,state.PostHeaderBytes.Length);
-                    byte[] buffer = new byte[4096];
-                    long temp = 0;
-                    int size = 0;
-                    while((size = fs.Read(buffer,0,buffer.Length))>0)
-                    {
-                        requestStream.Write(buffer,0,size);
-                        temp += size;
-                        if(httpUploadProgress != null)
-                            httpUploadProgress(temp*1f/length,state.FilePath.GetHashCode());
-                    }
-                    requestStream.Write(state.BoundaryBytes,0,state.BoundaryBytes.Length);
+                    writeMultipartBody(requestStream, fs, state.PostHeaderBytes, state.BoundaryBytes, state.Request.ContentLength, state.FilePath);
                 }
                 state.Request.BeginGetResponse(new AsyncCallback(getResponseStream), state);
             }
@@ -646,36 +657,11 @@ namespace ValnoLor
             HttpAsyncState state = (HttpAsyncState)ar.AsyncState;
             try
             {
-                using(WebResponse response = state.Request.EndGetResponse(ar))
-                using(Stream srm = response.GetResponseStream())
-                {
-                    if(state.SaveFile == null)
-                    {
-                        using(StreamReader reader = new StreamReader(srm))
-                        {
-                            string line = reader.ReadLine();
-                            if(uploadResponseMessage != null)
-                                uploadResponseMessage(line);
-                        }
-                        return ;
-                    }
-                    long contentLength = response.ContentLength;
-                    long total = 0;
-                    int read_Bytes = 0;
-                    byte[] buffer = new byte[4096];
-                    using(FileStream fs = new FileStream(state.SaveFile, FileMode.Create, FileAccess.Write))
-                    {
-                        while((read_Bytes = srm.Read(buffer, 0, buffer.Length))>0)
-                        {
-                            fs.Write(buffer, 0, read_Bytes);
-                            total += read_Bytes;
-                            if(httpDownloadProgress != null)
-                                httpDownloadProgress(total * 1.0f / contentLength, state.Url.GetHashCode(), false);
-                        }
-                    }
-                    if(httpDownloadProgress != null)
-                        httpDownloadProgress(1, state.Url.GetHashCode(), true);
-                }
+                WebResponse response = state.Request.EndGetResponse(ar);
+                if(state.SaveFile == null)
+                    readUploadReply(response);
+                else
+                    saveResponse(response, state.SaveFile, state.Url);
             }
             catch(Exception ex)
             {
