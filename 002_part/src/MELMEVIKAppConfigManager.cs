@@ -6,6 +6,8 @@ public class MELMEVIKAppConfigManager : MonoBehaviour
 {
     public static MELMEVIKAppConfigManager Instance;
 
+    // XMLToolKit is one instance whose file path others change, so it is pointed at the config
+    // before each use.
     private XMLToolKit xmlToolKit;
     private string configPath;
     private string configFileName = "mp_config.xml";
@@ -20,7 +22,6 @@ public class MELMEVIKAppConfigManager : MonoBehaviour
 
     private bool judgeIfFirstUse()
     {
-        // XMLToolKit is one instance whose file path others change, so it is pointed at the config each time.
         xmlToolKit = XMLToolKit.getInstance(configPath);
         // Creating the file here means the first check returns false, which CheckIsFirstUsed
         // treats as first use.
@@ -39,7 +40,6 @@ public class MELMEVIKAppConfigManager : MonoBehaviour
     [ContextMenu("设置为已使用过")]
     public void SetFirestUseValue()
     {
-        // XMLToolKit is one instance whose file path others change, so it is pointed at the config each time.
         xmlToolKit = XMLToolKit.getInstance(configPath);
         if (!File.Exists(configPath))
         {
@@ -50,7 +50,6 @@ public class MELMEVIKAppConfigManager : MonoBehaviour
 
     public void SetCameraFocusModel(int modelInt)
     {
-        // XMLToolKit is one instance whose file path others change, so it is pointed at the config each time.
         xmlToolKit = XMLToolKit.getInstance(configPath);
         if (!File.Exists(configPath))
         {
