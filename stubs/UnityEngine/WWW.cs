@@ -3,10 +3,9 @@
 // Not Unity's source.
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
+using SkiaSharp;
 
 namespace UnityEngine
 {
@@ -108,36 +107,11 @@ namespace UnityEngine
 
         static byte[] BlankPng(int w, int h)
         {
-            var raw = new byte[(w * 3 + 1) * h]; // filter byte 0, then RGB 0 for every pixel
-            var z = new MemoryStream();
-            using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw, 0, raw.Length);
-            var png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            var ihdr = new MemoryStream();
-            BE(ihdr, (uint)w); BE(ihdr, (uint)h); ihdr.Write(new byte[] { 8, 2, 0, 0, 0 });
-            Chunk(png, "IHDR", ihdr.ToArray()); Chunk(png, "IDAT", z.ToArray()); Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            BE(s, (uint)data.Length);
-            var td = new byte[4 + data.Length];
-            Encoding.ASCII.GetBytes(type).CopyTo(td, 0); data.CopyTo(td, 4);
-            s.Write(td); BE(s, Crc(td));
-        }
-
-        static void BE(Stream s, uint v) => s.Write(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v });
-
-        static uint Crc(byte[] b)
-        {
-            uint c = 0xFFFFFFFF;
-            foreach (byte x in b)
+            using (var bitmap = new SKBitmap(w, h))
             {
-                c ^= x;
-                for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
+                bitmap.Erase(SKColors.Black);
+                using (SKData png = bitmap.Encode(SKEncodedImageFormat.Png, 100)) return png.ToArray();
             }
-            return ~c;
         }
     }
 }
