@@ -39,9 +39,22 @@ public class LoaderTests : SceneTest
 
         Assert.Equal(new[] { "complete 1 cat(Clone) True", "complete 4 dog(Clone) True", "error 2 不存在要加载的文件", "error 3 文件名或路径不能为空" },
             events.Where(e => !e.StartsWith("progress")).OrderBy(e => e, StringComparer.Ordinal));
+        // Each ended task moves the progress on; the batch completes once, when its last task ends.
+        Assert.Equal(new[] { "progress 0.25 0.25 False", "progress 0.5 0.5 False", "progress 0.75 0.75 False", "progress 1 100.00 True" },
+            events.Where(e => e.StartsWith("progress")));
         Assert.Equal("progress 1 100.00 True", events.Last());
         Assert.NotNull(GameObject.Find("cat(Clone)"));
         Assert.NotNull(GameObject.Find("dog(Clone)"));
+
+        // A batch whose last task fails completes too; on iOS the file URL takes one scheme.
+        events.Clear();
+        loader.AddLoadAction(new AssetLoadInfoModel { AssetGuid = "5", AssetPath = Path.Combine(DataPath, "missing.assetbundle") });
+        EngineLoop.Run(1f);
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        loader.AddLoadAction(new AssetLoadInfoModel { AssetGuid = "6", AssetPath = Path.Combine(DataPath, "cat.assetbundle"), Object = "6!" });
+        EngineLoop.Run(1f);
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        Assert.Equal(new[] { "error 5 不存在要加载的文件", "progress 1 100.00 True", "complete 6 cat(Clone) True", "progress 1 100.00 True" }, events);
     }
 
     [Fact]

@@ -25,8 +25,8 @@ namespace UnityEngine
         {
             if (actionQueue == null) actionQueue = new Queue<AssetLoadInfoModel>();
             actionQueue.Enqueue(action);
-            // actionCount is the progress denominator; it grows with each queued task and drops as
-            // tasks finish or fail.
+            // actionCount is the progress denominator: the tasks of this batch, queued, loading or
+            // ended. currentActionCount counts the ended ones.
             actionCount++;
         }
         /// <summary>
@@ -53,17 +53,19 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(assetPath))
             {
-                // These early exits do not decrement actionCount, so progress ratios afterwards
-                // are computed against a larger total.
+                // A task that fails ends like any other, so the batch can still complete.
                 if (assetLoadToolKitError != null)
-                    assetLoadToolKitError(guid, "文件名或路径不能为空", null); yield break;
+                    assetLoadToolKitError(guid, "文件名或路径不能为空", null);
+                actionEnded(); yield break;
             }
             if (!File.Exists(assetPath))
             {
                 if (assetLoadToolKitError != null)
-                    assetLoadToolKitError(guid, "不存在要加载的文件", null); yield break;
+                    assetLoadToolKitError(guid, "不存在要加载的文件", null);
+                actionEnded(); yield break;
             }
-            assetPath = Application.platform == RuntimePlatform.Android ? "file://" + assetPath : new Uri(assetPath).ToString();
+            // Android and iOS take "file://" before the plain path; elsewhere the path becomes a file URI.
+            assetPath = Application.platform == RuntimePlatform.Android ? "file://" + assetPath : Application.platform == RuntimePlatform.IPhonePlayer ? assetPath : new Uri(assetPath).ToString();
             if (Application.platform == RuntimePlatform.IPhonePlayer) assetPath = "file://" + assetPath;
             using (var www = new WWW(assetPath))
             {
@@ -72,12 +74,11 @@ namespace UnityEngine
                 {
                     if (assetLoadToolKitError != null)
                         assetLoadToolKitError(guid, www.error, null);
-                    actionCount--;
+                    actionEnded();
                     yield break;
                 }
                 if (www.isDone)
                 {
-                    actionCount--;
                     try
                     {
                         // Instantiate copies the bundle's main asset into the scene; a
@@ -99,42 +100,42 @@ namespace UnityEngine
                     // Unloading with false frees the bundle but keeps the instantiated objects.
                     www.assetBundle.Unload(false);//用来卸载assetbundle本身，但不影响加载出来的资源
                     yield return new WaitForSeconds(0.2f);
-                    if (actionQueue != null)
-                    {
-                        // If more tasks are still queued, only a partial ratio is reported here;
-                        // the completion event comes later.
-                        if (actionQueue.Count() > 0)
-                        {
-                            if (assetLoadToolKitProgress != null)
-                                assetLoadToolKitProgress(((float)currentActionCount / (float)actionCount), ((float)currentActionCount / (float)actionCount).ToString());
-                            yield break;
-
-                        }
-                        yield return new WaitForSeconds(0.2f);
-                        // The queue is checked again after the delay, since Update may have added
-                        // new tasks in the meantime.
-                        if (assetLoadToolKitProgress != null && actionQueue.Count() <= 0) assetLoadToolKitProgress(1, "100.00", true);
-                        // Both counters are reset only after the queue has drained, ready for the
-                        // next batch.
-                        actionCount = 0;
-                        currentActionCount = 0;
-                    }
+                    actionEnded();
                 }
                 else
                 {
                     if (assetLoadToolKitError != null)
                         assetLoadToolKitError(guid, www.error, null);
-                    actionCount--;
+                    actionEnded();
                 }
             }
 
+        }
+        /// <summary>
+        /// 一个任务结束（完成或出错）：未全部结束时报告进度，全部结束时报告完成并重置计数
+        /// </summary>
+        void actionEnded()
+        {
+            currentActionCount++;
+            // While tasks of the batch are still queued or loading, only a partial ratio is
+            // reported; the completion event comes when the last one ends.
+            if (currentActionCount < actionCount)
+            {
+                if (assetLoadToolKitProgress != null)
+                    assetLoadToolKitProgress(((float)currentActionCount / (float)actionCount), ((float)currentActionCount / (float)actionCount).ToString());
+                return;
+            }
+            if (assetLoadToolKitProgress != null) assetLoadToolKitProgress(1, "100.00", true);
+            // Both counters are reset once the whole batch has ended, ready for the next batch.
+            actionCount = 0;
+            currentActionCount = 0;
         }
         /// <summary>
         /// 加载从assetbundle中获取的资源,是否加载完成的标识
         /// </summary>
         protected bool releaseAssetLoadMemory = false;
         int actionCount = 0;//所有操作数
-        int currentActionCount = 0;//当前操作
+        int currentActionCount = 0;//当前操作（已结束的任务数）
         void Awake()
         {
             awake();
@@ -164,10 +165,8 @@ namespace UnityEngine
                 var info = actionQueue.Dequeue();
                 if (info != null)
                 {
-                    // The count passed in is the index before the increment, so the first task
-                    // gets 0.
+                    // The count passed in is the number of tasks of the batch that have ended.
                     StartCoroutine(loadAssetBy(info.AssetPath, info.AssetGuid, currentActionCount, info));
-                    currentActionCount++;
 
                 }
             }
