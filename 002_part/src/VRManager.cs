@@ -178,7 +178,8 @@ public class VRManager : MonoBehaviour
             yield break;
         }
 
-        path = Application.platform == RuntimePlatform.Android ? "file://" + path : new Uri(path).ToString();
+        // Android and iOS take "file://" before the plain path; elsewhere the path becomes a file URI.
+        path = Application.platform == RuntimePlatform.Android ? "file://" + path : Application.platform == RuntimePlatform.IPhonePlayer ? path : new Uri(path).ToString();
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             path = "file://" + path;
@@ -268,7 +269,7 @@ public class VRManager : MonoBehaviour
 
                     vrGameObject.transform.localPosition = assetConfig != null ? assetConfig.TrackedOutOf_Position : new Vector3(0, 0, 0);
 
-                    vrGameObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                    vrGameObject.transform.localRotation = Quaternion.identity;
 
                     // The config's Euler angles, in degrees, are applied after the rotation reset.
                     vrGameObject.transform.Rotate(assetConfig != null ? assetConfig.TrackedOutOf_Rotation : new Vector3(0, 0, 0));
@@ -320,7 +321,8 @@ public class VRManager : MonoBehaviour
             }
 
             // must
-            www.assetBundle.Unload(false);
+            if (www.assetBundle != null)
+                www.assetBundle.Unload(false);
 
             yield return new WaitForSeconds(0.2f);
         }
