@@ -80,6 +80,13 @@ public class AssetBundleTests : SceneTest
         Assert.Empty(Children("t2"));
         Assert.Empty(Children("t3"));
         Assert.Equal(new[] { 1, 2 }, Statuses("UnityAction_LoadAssetBundle"));
+
+        // Each bundle of one batch is recorded on its model.
+        WriteBundle("t3.assetbundle");
+        Call("UnityCallBackLoadAssetBundleByList", "[" + AbJson(2, md5) + "," + AbJson(3, md5) + "]");
+        EngineLoop.Run(0.5f);
+        Assert.NotNull(Model("t2").mAssetBundle);
+        Assert.NotNull(Model("t3").mAssetBundle);
     }
 
     [Fact]
@@ -121,6 +128,15 @@ public class AssetBundleTests : SceneTest
         Debug.LogError("some other error");
         Assert.False(Tracker.IsActive);
         Assert.Equal(2, Sent("UnityAction_LoadAssetBundle").Count);
+
+        // A model whose load failed loads at its next request.
+        WriteBundle("t1.assetbundle");
+        GameObject.Find("NativeInteraction").SendMessage("UnityCallBackLoadAssetBundleById", "1");
+        File.Delete(path);
+        EngineLoop.Run(0.5f);
+        WriteBundle("t1.assetbundle");
+        LoadById("1");
+        Assert.Single(Children("t1"));
     }
 
     [Fact]

@@ -60,6 +60,8 @@ public class MPABManager : MonoBehaviour
             StartCoroutine(delayStartTracker());
             // Returning to -1 marks the local load batch as idle.
             AB_LocalLoadCount = -1;
+            // As after a load that completes, the next request for any model may start a load.
+            currentLoadingARTM = null;
         }
         NativeInteraction.SendNativeAction(new UnityActionSerialzer() {
             actionNameIndex = UnityActionEnumIndex.UnityAction_LoadAssetBundle,
@@ -115,7 +117,7 @@ public class MPABManager : MonoBehaviour
             {
                 gameObject.transform.localScale = new Vector3(1, 1, 1);
                 gameObject.transform.localPosition = new Vector3(0, 0, 0);
-                gameObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                gameObject.transform.localRotation = Quaternion.identity;
             }
             
             //this assetbundle has been loaded
@@ -127,28 +129,26 @@ public class MPABManager : MonoBehaviour
             // the scene.
             GameObject.DestroyImmediate(gameObject);
         }
+        // Each load's bundle is stored on the global model found by trackable name; if that
+        // lookup fails, the exception is swallowed and the bundle is not recorded.
+        ARTrackableModel tempARTM = info.Object as ARTrackableModel;
+        if (tempARTM != null)
+        {
+            try
+            {
+                ARTrackableModel tempARTM2 = DSABGlobalVariables.GetARTrackableModelByTrackableName(tempARTM.TrackableBehaviour.TrackableName);
+                tempARTM2.mAssetBundle = info.assetBundle;
+            }
+            catch
+            {
+
+            }
+        }
         AB_LocalLoadCount--;
         if (AB_LocalLoadCount == 0)
         {
             AB_LocalLoadCount = -1;
 
-            
-            // Only at the end of a batch is the bundle stored on the global model found by
-            // trackable name; if that lookup fails, the exception is swallowed and the bundle is
-            // not recorded.
-            ARTrackableModel tempARTM = info.Object as ARTrackableModel;
-            if (tempARTM != null)
-            {
-                try
-                {
-                    ARTrackableModel tempARTM2 = DSABGlobalVariables.GetARTrackableModelByTrackableName(tempARTM.TrackableBehaviour.TrackableName);
-                    tempARTM2.mAssetBundle = info.assetBundle;
-                }
-                catch
-                {
-
-                }
-            }
             NativeInteraction.SendNativeAction(new UnityActionSerialzer()
             {
                 actionNameIndex = UnityActionEnumIndex.UnityAction_LoadAssetBundle,
@@ -248,7 +248,7 @@ public class MPABManager : MonoBehaviour
 
         //search ARTrcakbleMoldel
         ARTrackableModel artm = DSABGlobalVariables.DynamicTrackableBehaviourList.Find((a) => {
-            return a.AssetBundleModel != null && Path.GetFileName(a.AssetBundleModel.abPath).Equals(Path.GetFileName(assetBundlePath));
+            return a.AssetBundleModel != null && string.Equals(Path.GetFileName(a.AssetBundleModel.abPath), Path.GetFileName(assetBundlePath));
         });
 
         if (artm != null)
