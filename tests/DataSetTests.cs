@@ -69,6 +69,12 @@ public class DataSetTests : SceneTest
         Load(DataSetJson(1, "Gone", ("t", "")));
         Assert.Equal(new[] { -1, -1, 1, -1 }, Statuses("UnityAction_LoadDataSet"));
         Assert.Empty(TargetNames());
+        Assert.True(TrackerManager.Instance.GetTracker<ObjectTracker>().IsActive);
+        // A set the AR SDK cannot load is reported too.
+        WriteDataSet("Bad");
+        System.IO.File.WriteAllText(GlobalVariables.DataSetFolderPathRelative + "/Bad.xml", "not xml");
+        Load(DataSetJson(2, "Bad", ("t", "")));
+        Assert.Equal(new[] { -1, -1, 1, -1, 1, -1 }, Statuses("UnityAction_LoadDataSet"));
 
         WriteDataSet("Books", "cat");
         string json = DataSetJson(7, "Books", ("cat", ""));

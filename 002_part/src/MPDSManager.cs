@@ -302,13 +302,19 @@ public class MPDSManager : MonoBehaviour
     /// <returns></returns>
     private IEnumerator waitForDataSetLoadComplete()
     {
-        // If a coroutine ends without decrementing, for instance when Vuforia is disabled or Load
-        // fails, this loop keeps polling for good.
+        // Every load coroutine decrements the counter, whether its set loaded or not.
         while (dsLocalLoadCount > 0)
         {
             Debug.LogWarning("正在等待DataSet动态加载完成...");
             yield return new WaitForSeconds(0.02f);
         }
+        #region    再次开启控制
+        // The tracker stopped for the load runs again whether or not every set loaded.
+        if (Tracker != null && !Tracker.IsActive)
+        {
+            Tracker.Start();
+        }
+        #endregion
         if (loadDataSetFileError)
         {
 
@@ -324,12 +330,6 @@ public class MPDSManager : MonoBehaviour
         }
         if (dsLocalLoadCount <= 0)
         {
-            #region    再次开启控制
-            if (Tracker != null && !Tracker.IsActive)
-            {
-                Tracker.Start();
-            }
-            #endregion
             #region
             if (MPABManager.Instance != null)
             {
@@ -488,6 +488,17 @@ public class MPDSManager : MonoBehaviour
                     DSABGlobalVariables.DS_LoadList.Add(dataSetModel);
                 }
             }
+            else
+            {
+                // A set that fails to load ends its wait too, and is reported as an error.
+                dsLocalLoadCount--;
+                loadDataSetFileError = true;
+            }
+        }
+        else
+        {
+            dsLocalLoadCount--;
+            loadDataSetFileError = true;
         }
     }
 
@@ -679,7 +690,7 @@ public class MPDSManager : MonoBehaviour
                     LitJson.JsonData jdata = datasetJsonObj[i];
                     DataSetModel dsm = new DataSetModel();
                     // Any missing key or wrong type throws into the outer catch, which ends
-                    // parsing and returns only the sets already added.
+                    // parsing and returns an empty list.
                     dsm.dId = (int)jdata["datasetId"];
                     dsm.datasetName = (string)jdata["datasetName"];
                     dsm.descp = (string)jdata["descp"];
@@ -770,6 +781,8 @@ public class MPDSManager : MonoBehaviour
         catch (Exception ex)
         {
             Debug.LogError((resource == 0 ? "服务器端    " : "本地端   ") + "解析JSON时出错  :  " + ex.ToString() + "||" + ex.Message);
+            // A list that could not be read whole is not loaded in part.
+            dataList.Clear();
         }
         return dataList;
     }
