@@ -104,6 +104,9 @@ public class AssetBundleTests : SceneTest
         Assert.Empty(Children("t2"));
         Assert.Single(Children("t3"));
         Assert.Equal(new[] { Model("t1"), Model("t3") }, ABMemoryManager<ARTrackableModel>.MemoryARTrackableMobelList);
+        // An add with an eviction callback caches no missing model.
+        ABMemoryManager<ARTrackableModel>.AddMemoryARTrackableList(() => null, m => { });
+        Assert.Equal(new[] { Model("t1"), Model("t3") }, ABMemoryManager<ARTrackableModel>.MemoryARTrackableMobelList);
         Assert.Contains("\"fCount\":\"1\"", File.ReadAllText(GlobalVariables.AssetsFolderPathRelative + "/memoryCacheManager.cfg"));
     }
 

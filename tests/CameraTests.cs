@@ -16,6 +16,7 @@ public class CameraTests : SceneTest
     {
         Call("UnityCallBackControlCameraDevice", "0");
         Assert.False(CameraDevice.Instance.IsActive());
+        Assert.Contains(Logs, l => l.StartsWith("Vuforia CameraDevice Stop"));
         Call("UnityCallBackControlCameraDevice", "1");
         Assert.True(CameraDevice.Instance.IsActive());
         Call("UnityCallBackControlCameraDevice", "x");

@@ -125,6 +125,7 @@ public class LibraryTests : SceneTest
         GlobalVariables.ServerRootURL = "http://127.0.0.1:1";
         Assert.Equal("http://127.0.0.1:1/vuforiaDataSet/getVuforiaDataSetNew?clientIdentify=1&assetForUnityVersionNum=5.6.0f3", GlobalVariables.GetDataSetInfoURL);
         Assert.Equal("http://127.0.0.1:1/assetinfo/getassetinfowithparams?clientIdentify=1&clientVersion=5.6.0f3", GlobalVariables.GetAssetInfoURL);
+        Assert.Equal("http://127.0.0.1:1/vuforiaTarget/getTargetsById?dataSetId=", GlobalVariables.GetARTargetInfoURL);
         GlobalVariables.ServerRootURL = "";
         Assert.StartsWith("http://", GlobalVariables.ServerRootURL);
 

@@ -80,5 +80,7 @@ public class NativeCallTests : SceneTest
         // The XML tool is shared; another user pointing it elsewhere does not lose the value.
         XMLToolKit.getInstance(Path.Combine(DataPath, "other.xml"));
         Assert.Equal(2, cfg.GetCameraFocusModelInt());
+        // After a restart the saved value is read before any other config call.
+        Assert.Equal(2, new GameObject("config").AddComponent<MELMEVIKAppConfigManager>().GetCameraFocusModelInt());
     }
 }

@@ -29,11 +29,12 @@ public class TrackingTests : SceneTest
         MELMEVIKTrackableManager.trackedListEvent += (n, list) => counts.Add(n);
 
         See("cat", true);
+        See("cat", true); // a status refresh
         See("dog", true);
         See("cat", false);
 
-        Assert.Equal(new[] { "catTrue", "dogTrue", "catFalse" }, events);
-        Assert.Equal(new[] { 1, 2, 1 }, counts);
+        Assert.Equal(new[] { "catTrue", "catTrue", "dogTrue", "catFalse" }, events);
+        Assert.Equal(new[] { 1, 1, 2, 1 }, counts);
         Assert.Same(Handler("cat"), MELMEVIKTrackableManager.CurrentTrackedEventHandler);
         Assert.Equal(new[] { Handler("dog") }, MELMEVIKTrackableManager.trackedEventList);
         Assert.Same(Handler("dog"), MELMEVIKTrackableManager.GetTrackedEventHandlerFromList("dog"));

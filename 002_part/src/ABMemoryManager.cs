@@ -111,7 +111,9 @@ public abstract class ABMemoryManager<T> where T : class, new()
             }
         }
 
-        ABMemoryManager<T>.MemoryARTrackableMobelList.Add(artm);
+        // A null result is not cached, as in the overload without a callback.
+        if (artm != null)
+            ABMemoryManager<T>.MemoryARTrackableMobelList.Add(artm);
         // This trims the list, but destroying the evicted item is left to addCallBack.
         removeARTMFromList(addCallBack);
     }

@@ -25,7 +25,11 @@ public abstract partial class GlobalVariables
     /// <summary>
     /// 获取AR的远程请求地址
     /// </summary>
-    public static readonly string GetARTargetInfoURL = ServerRootURL + "/vuforiaTarget/getTargetsById?dataSetId=";
+    public static string GetARTargetInfoURL
+    {
+        // Built on each read, so it follows a later change of ServerRootURL.
+        get { return ServerRootURL + "/vuforiaTarget/getTargetsById?dataSetId="; }
+    }
     
 
     //--------------------------

@@ -64,9 +64,8 @@ public class MELMEVIKAppConfigManager : MonoBehaviour
     /// <returns></returns>
     public int GetCameraFocusModelInt()
     {
-        // Returns -1 until one of the other methods has created xmlToolKit, even if the file
-        // already holds a value.
-        if (xmlToolKit == null)
+        // Without the config file there is no saved value.
+        if (!File.Exists(configPath))
         {
             return -1;
         }

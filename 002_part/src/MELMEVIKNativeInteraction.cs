@@ -145,7 +145,7 @@ public class NativeInteraction : MonoBehaviour
 		}
 		else
 		{
-			Vuforia.CameraDevice.Instance.Start();
+			Vuforia.CameraDevice.Instance.Stop();
 			Vuforia.CameraDevice.Instance.Deinit();
 		}
 	}

@@ -40,8 +40,7 @@ public abstract class MELMEVIKTrackableManager
     public static event TrackedListEventHandler trackedListEvent;
 
     /// <summary>
-    /// No duplicate check is made, so a handler reported found twice appears twice. A single Remove
-    /// then leaves one entry.
+    /// A handler reported found again is not added twice, so one Remove takes it out.
     /// </summary>
     private static void listAdd(DefaultTrackableEventHandler tEvent)
     {
@@ -49,7 +48,8 @@ public abstract class MELMEVIKTrackableManager
         {
             trackedEventList = new List<DefaultTrackableEventHandler>();
         }
-        trackedEventList.Add(tEvent);
+        if (!trackedEventList.Contains(tEvent))
+            trackedEventList.Add(tEvent);
         if (trackedListEvent != null)
         {
             trackedListEvent(trackedEventList.Count, trackedEventList);
