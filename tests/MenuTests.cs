@@ -58,6 +58,11 @@ public class MenuTests : SceneTest
         b3.SendMessage("OnClick");
         Assert.Equal(MenuHierarchyEnum.M2, menu.CurrentChildrenMenuLevel);
         Assert.Equal("N,H,D", States(b1, b2, b3));
+
+        // A destroyed item no longer follows its parent's level.
+        Object.DestroyImmediate(b1);
+        menu.CurrentChildrenMenuLevel = MenuHierarchyEnum.M1;
+        Assert.Equal("N,N,D", States(b1, b2, b3));
     }
 
     [Fact]
@@ -99,7 +104,7 @@ public class MenuTests : SceneTest
     {
         LoadTarget("t1");
         GameObject ui = new GameObject("ui");
-        ui.AddComponent<ControlUIWithCameraDirection>();
+        var control = ui.AddComponent<ControlUIWithCameraDirection>();
         GameObject tagged(MELMEVIKCameraDirectionEnum cam, ARTrackableEnum ar)
         {
             UIShowTag tag = Child(ui, cam + " " + ar).AddComponent<UIShowTag>();
@@ -120,6 +125,11 @@ public class MenuTests : SceneTest
         Assert.Equal("CAMERA_FRONT Normal,CAMERA_FRONT AR", shown());
         See("t1", false);
         Assert.Equal("CAMERA_FRONT Normal,CAMERA_FRONT NO_AR", shown());
+        Call("UnityCallBackChangeCAMDirection", "");
+        Assert.Equal("CAMERA_BACK Normal,CAMERA_BACK NO_AR", shown());
+
+        // Once destroyed, it no longer switches the groups.
+        Object.DestroyImmediate(control);
         Call("UnityCallBackChangeCAMDirection", "");
         Assert.Equal("CAMERA_BACK Normal,CAMERA_BACK NO_AR", shown());
     }

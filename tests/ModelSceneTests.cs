@@ -66,7 +66,8 @@ public class ModelSceneTests : SceneTest
     {
         var board = new GameObject("Board");
         var children = new[] { Child(board, "C0"), Child(board, "C1"), Child(board, "C2") };
-        new GameObject("Front").AddComponent<ModelControllerWithFrontCAM>().FrontChangeObjectBoard = board;
+        var front = new GameObject("Front").AddComponent<ModelControllerWithFrontCAM>();
+        front.FrontChangeObjectBoard = board;
         new GameObject("Gyro").AddComponent<GryoScript>();
         var label = new GameObject("Label").AddComponent<UILabel>();
         new GameObject("Info").AddComponent<GryoInfoTest>().Label = label;
@@ -94,6 +95,15 @@ public class ModelSceneTests : SceneTest
 
         clear.SendMessage("OnClick");
         Assert.Equal("", label.text);
+
+        // A destroyed controller no longer follows the shakes.
+        Object.DestroyImmediate(front);
+        Input.gyro.userAcceleration = Vector3.zero;
+        EngineLoop.Run(1f);
+        Input.gyro.userAcceleration = new Vector3(0, 1.5f, 0);
+        EngineLoop.Step();
+        Assert.Equal(3, Logs.Count(l => l == "Handheld.Vibrate"));
+        Assert.Equal(new[] { false, false, true }, Shown(children));
     }
 
     [Fact]

@@ -61,6 +61,14 @@ public class RecordingTests : SceneTest
         Call("UnityCallBackRECStart", "");
         Call("UnityCallBackRECStop", "");
         Assert.Equal(2L, (long)Sent("UnityAction_REC").Last()["objects"]["videoId"]);
+
+        // A toolkit destroyed with its scene no longer reports; the next one reports once.
+        Object.DestroyImmediate(ShareRECToolKit.Instance);
+        new GameObject("rec").AddComponent<ShareRECToolKit>();
+        EngineLoop.Step();
+        Messages.Clear();
+        Call("UnityCallBackRECStart", "");
+        Assert.Equal(new[] { 0, 0 }, Rec());
     }
 
     [Fact]

@@ -75,6 +75,12 @@ public class TrackedContentTests : SceneTest
         Assert.True(control.activeSelf);
         Assert.True(back.activeSelf);
         Assert.Equal(Vector3.zero, outOf.transform.localPosition);
+
+        // A destroyed manager shows no copy any more.
+        UnityEngine.Object.DestroyImmediate(TrackedOutOfManager.Instance);
+        Messages.Clear();
+        See("t1", false);
+        Assert.Empty(Sent("UnityAction_StartTrackedOutOf"));
     }
 
     [Fact]

@@ -32,7 +32,7 @@ public class ControlUIWithCameraDirection : MonoBehaviour
         BackOrDefaultCamGameObjectsWithAR = this.GetChildrenWhere<UIShowTag>(c => c != null && c.CameraTag == MELMEVIKCameraDirectionEnum.CAMERA_BACK && c.ARTag == ARTrackableEnum.AR).ToArray();
         BackOrDefaultCamGameObjectsWithOutAR = this.GetChildrenWhere<UIShowTag>(c => c != null && c.CameraTag == MELMEVIKCameraDirectionEnum.CAMERA_BACK && c.ARTag == ARTrackableEnum.NO_AR).ToArray();
 
-        // The direction event is never removed in OnDestroy, while the track event is.
+        // Both events are removed again in OnDestroy.
         MELMEVIKCameraManager.cameraDirectionChangeEvent += MELMEVIKCameraManager_cameraDirectionChangeEvent;
         MELMEVIKTrackableManager.trackEvent += MELMEVIKTrackableManager_trackEvent;
 
@@ -42,6 +42,7 @@ public class ControlUIWithCameraDirection : MonoBehaviour
 
     void OnDestroy()
     {
+        MELMEVIKCameraManager.cameraDirectionChangeEvent -= MELMEVIKCameraManager_cameraDirectionChangeEvent;
         MELMEVIKTrackableManager.trackEvent -= MELMEVIKTrackableManager_trackEvent;
     }
 

@@ -6,8 +6,13 @@ public class GryoInfoTest : MonoBehaviour
     public UILabel Label;
     void Start()
     {
-        // Handler is never removed, so it keeps firing after this object is destroyed.
+        // Removed again in OnDestroy, so a destroyed object is no longer called.
         SensorManager.sensorEvent += SensorManager_sensorEvent;
+    }
+
+    void OnDestroy()
+    {
+        SensorManager.sensorEvent -= SensorManager_sensorEvent;
     }
 
     void SensorManager_sensorEvent(SensorEnum sensorEnum)

@@ -224,6 +224,11 @@ public class TrackedOutOfManager : MonoBehaviour
         MELMEVIKTrackableManager.trackedListEvent += MELMEVIKTrackableManager_trackedListEvent;
     }
 
+    void OnDestroy()
+    {
+        MELMEVIKTrackableManager.trackedListEvent -= MELMEVIKTrackableManager_trackedListEvent;
+    }
+
     /// <summary>
     /// An empty list means all targets are lost, so content is shown without tracking. Any
     /// non-empty list stops that display.

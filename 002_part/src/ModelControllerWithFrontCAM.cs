@@ -41,6 +41,11 @@ public class ModelControllerWithFrontCAM : MonoBehaviour
     {
 
     }
+
+    void OnDestroy()
+    {
+        SensorManager.sensorEvent -= SensorManager_sensorEvent;
+    }
     // Update is called once per frame
     void Update()
     {

@@ -18,8 +18,7 @@ public class ShareRECToolKit : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        // The handlers are added at Start and never removed, so the script must not be started
-        // twice while ShareREC lives on.
+        // The handlers are added at Start and removed again in OnDestroy.
         ShareREC.OnRecorderPausedHandler += pausedHandler;
         ShareREC.OnRecorderPausingHandler += pauseingHandler;
         ShareREC.OnRecorderResumedHandler += resumedHandler;
@@ -29,6 +28,18 @@ public class ShareRECToolKit : MonoBehaviour {
         ShareREC.OnRecorderStoppedHandler += stopedHandler;
         ShareREC.OnRecorderStoppingHandler += stopingHandler;
         ShareREC.OnErrorHandler += errorHandler;
+    }
+
+    void OnDestroy() {
+        ShareREC.OnRecorderPausedHandler -= pausedHandler;
+        ShareREC.OnRecorderPausingHandler -= pauseingHandler;
+        ShareREC.OnRecorderResumedHandler -= resumedHandler;
+        ShareREC.OnRecorderResumingHandler -= resumeingHandler;
+        ShareREC.OnRecorderStartingHandler -= startingHandler;
+        ShareREC.OnRecorderStartedHandler -= startedHandler;
+        ShareREC.OnRecorderStoppedHandler -= stopedHandler;
+        ShareREC.OnRecorderStoppingHandler -= stopingHandler;
+        ShareREC.OnErrorHandler -= errorHandler;
     }
 
     /// <summary>

@@ -33,6 +33,11 @@ public class VideoBackgroundShaderController : MonoBehaviour
         VuforiaARController.Instance.RegisterVuforiaStartedCallback(ARStarted);//vuforia启动成功
     }
 
+    void OnDestroy()
+    {
+        MELMEVIKTrackableManager.trackedListEvent -= MELMEVIKTrackableManager_trackedListEvent;
+    }
+
     void ARStarted()
     {
         Debug.LogError("vuforia初始化成功");

@@ -19,6 +19,10 @@ namespace ValnoLor
         /// 自己属于什么菜单层级(请不要选择Main，Main保留给父类菜单界面)
         /// </summary>
         public MenuHierarchyEnum SelfMenuLevel = MenuHierarchyEnum.M1;
+        /// <summary>
+        /// 已订阅其事件的父类菜单
+        /// </summary>
+        private MenuHierarchyBase subscribedParent;
 
         /// <summary>
         /// 菜单进入事件代理
@@ -75,8 +79,8 @@ namespace ValnoLor
         void Awake()
         {
             awake();
-            // Each call adds another handler, so calling this again without unsubscribing makes
-            // showChildren or hideChildren run several times per change.
+            // A later call first leaves the parent subscribed before, so a change runs
+            // showChildren or hideChildren once.
             ResetMenuHierarchyEvent();
         }
         /// <summary>
@@ -123,6 +127,15 @@ namespace ValnoLor
             onclick();
         }
 
+        /// <summary>
+        /// A destroyed item leaves its parent's event, so the parent no longer keeps or calls it.
+        /// </summary>
+        protected virtual void OnDestroy()
+        {
+            if(subscribedParent != null)
+                subscribedParent.menuHierarchyEvent -= Parent_menuHierarchyEvent;
+        }
+
         #endregion Unity函数
 
         /// <summary>
@@ -140,6 +153,9 @@ namespace ValnoLor
         /// </summary>
         public void ResetMenuHierarchyEvent()
         {
+            if(subscribedParent != null)
+                subscribedParent.menuHierarchyEvent -= Parent_menuHierarchyEvent;
+            subscribedParent = Parent;
             if(Parent != null)
             {
                 Parent.menuHierarchyEvent += new MenuHierarchyEventHandler(Parent_menuHierarchyEvent);
