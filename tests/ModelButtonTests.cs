@@ -135,6 +135,12 @@ public class ModelButtonTests : SceneTest
         second.onClickModel();
         Assert.False(intro.isPlaying);
         Assert.Empty(Sent("UnityAction_StartWebView"));
+
+        // In a scene without an audio manager the click still forwards its actions.
+        ModelAudioManager.Instance = null;
+        web.StartWebviewOnClickFlag = true;
+        second.onClickModel();
+        Assert.Single(Sent("UnityAction_StartWebView"));
     }
 
     [Fact]

@@ -300,8 +300,7 @@ public class TrackedOutOfManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only one copy is kept. A second call replaces the cloneGameObject reference and leaves the
-    /// earlier copy in the scene.
+    /// Only one copy is kept. A second call destroys the earlier copy before making the new one.
     /// </summary>
     public void StartTrackedOutOf(bool shutDownTracker = true)
     {
@@ -326,6 +325,10 @@ public class TrackedOutOfManager : MonoBehaviour
             message = "Tracked out of start...",
         });
 
+        if (cloneGameObject != null)
+        {
+            Destroy(cloneGameObject);
+        }
         // A copy is shown so the tracked original stays under its target unchanged.
         cloneGameObject = GameObject.Instantiate(currentARShowGameObject) as GameObject;
 
@@ -377,7 +380,7 @@ public class TrackedOutOfManager : MonoBehaviour
         cloneGameObject.name = cloneGameObject.name + "_outOfTracked";
 
         cloneGameObject.transform.localPosition = this.position;
-        cloneGameObject.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        cloneGameObject.transform.localRotation = Quaternion.identity;
         cloneGameObject.transform.Rotate(this.rotation);
 
         // The copy and all of its children go on layer 8, presumably the layer OutOfCamera
@@ -423,7 +426,7 @@ public class TrackedOutOfManager : MonoBehaviour
 
         if (OutOfCamera != null)
         {
-            OutOfCamera.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            OutOfCamera.transform.localRotation = Quaternion.identity;
             OutOfCamera.transform.localPosition = new Vector3(OutOfCamera.transform.localPosition.x, OutOfCamera.transform.localPosition.y, this.distance);
             OutOfCamera.enabled = true;
         }
@@ -479,7 +482,7 @@ public class TrackedOutOfManager : MonoBehaviour
         //相机巡航
         if (OutOfCamera != null)
         {
-            OutOfCamera.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            OutOfCamera.transform.localRotation = Quaternion.identity;
             OutOfCamera.transform.localPosition = new Vector3(OutOfCamera.transform.localPosition.x, OutOfCamera.transform.localPosition.y, this.distance - 1500f);
             OutOfCamera.enabled = true;
 
@@ -519,7 +522,7 @@ public class TrackedOutOfManager : MonoBehaviour
         {
             this.outOfCAMMoveEnable = false;
             OutOfCamera.gameObject.transform.localPosition = Vector3.zero;
-            OutOfCamera.gameObject.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            OutOfCamera.gameObject.transform.localRotation = Quaternion.identity;
             OutOfCamera.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
         }
 

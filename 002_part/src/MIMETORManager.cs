@@ -113,11 +113,11 @@ public class MIMETORManager : MonoBehaviour
                                            ? mAssetConfig.TrackedOutOf_GameObject_Front : mAssetConfig.TrackedOutOf_GameObject_Back;
                 if (TrackedOutOfTarget == null)
                 {
-                    // This indexes element 0 with no bounds check. It needs at least one child
-                    // tagged for the current camera.
+                    // The first child tagged for the current camera is shown; with none, no object
+                    // is set, so a previous target's object does not stay.
                     TrackedOutOfManager.Instance.SetTrackedOutOfConfigAndGameObject(mAssetConfig
                             , MELMEVIKCameraManager.CurrentCameraDirection == MELMEVIKCameraDirectionEnum.CAMERA_FRONT
-                             ? CAMFrontChildren[0] : CAMBackChildren[0]);
+                             ? CAMFrontChildren.FirstOrDefault() : CAMBackChildren.FirstOrDefault());
                 }
                 else
                 {

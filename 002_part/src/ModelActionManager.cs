@@ -51,7 +51,7 @@ public class ModelActionManager : MonoBehaviour
 
 	public void Clear()
 	{
-		for (int i = 0; i < modelButtons.Count; i++)
+		for (int i = 0; modelButtons != null && i < modelButtons.Count; i++)
 		{
 			try
 			{

@@ -60,7 +60,7 @@ public class ModelAnimateControlButton : ModelUIButton
 		{
 			PlayAudio.OnClick();
 		}
-		else
+		else if (ModelAudioManager.Instance != null)
 		{
 			// A button without its own audio still silences whatever the previous button started.
 			ModelAudioManager.Instance.StopCurrentAudio();

@@ -51,7 +51,7 @@ public abstract class MyFileBinaryTool{
       }
 
       //从本地中读取文件，一次读取一行，并保存到 sb 中；
-      using (FileStream fs = new FileStream(filePath, FileMode.Open))
+      using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
       {
           //StreamReader是一个专门用来读取文本文件的类  
           using (StreamReader sr = new StreamReader(fs))

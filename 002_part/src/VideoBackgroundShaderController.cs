@@ -62,7 +62,8 @@ public class VideoBackgroundShaderController : MonoBehaviour
 
         BackgroundPlane.material.SetColor("_EdgeColor", ScanBorderColor);
 
-        BackgroundPlane.material.SetTexture("_MaskTex", ScanBorderTexture);
+        // A target tracked during the delay has already removed the mask; it stays off.
+        BackgroundPlane.material.SetTexture("_MaskTex", MELMEVIKTrackableManager.trackedEventList == null || MELMEVIKTrackableManager.trackedEventList.Count == 0 ? ScanBorderTexture : null);
 
     }
 
