@@ -17,6 +17,8 @@ static class LocalHttp
 {
     public static readonly string Url;
     public static readonly byte[] Body = Encoding.UTF8.GetBytes("hello file");
+    /// <summary>/text's reply: three-byte characters over more than one 4096-byte read.</summary>
+    public static readonly string Text = new string('值', 3000);
     public static volatile string Received;
 
     static LocalHttp()
@@ -37,7 +39,7 @@ static class LocalHttp
                 {
                     using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) Received = reader.ReadToEnd();
                     string path = ctx.Request.Url.AbsolutePath;
-                    byte[] reply = path == "/file" ? Body
+                    byte[] reply = path == "/file" ? Body : path == "/text" ? Encoding.UTF8.GetBytes(Text)
                         : path == "/echo" ? Encoding.UTF8.GetBytes(ctx.Request.HttpMethod + ctx.Request.Url.Query + ":" + Received + "\nmore") : null;
                     if (reply == null) ctx.Response.StatusCode = 404;
                     else { ctx.Response.ContentLength64 = reply.Length; ctx.Response.OutputStream.Write(reply, 0, reply.Length); }
@@ -152,6 +154,10 @@ public class HttpToolKitTests : SceneTest
         Assert.Equal("post POST:a=1&名=值\nmore", Next());
         kit.GetRequest(LocalHttp.Url + "echo", "q=1");
         Assert.Equal("get GET?q=1:\nmore", Next());
+        kit.PostRequest(LocalHttp.Url + "text", "a=1");
+        Assert.Equal("post " + LocalHttp.Text, Next());
+        kit.GetRequest(LocalHttp.Url + "text", "q=1");
+        Assert.Equal("get " + LocalHttp.Text, Next());
 
         kit.PostRequest(LocalHttp.Url + "missing", "a=1");
         Assert.Equal("post error 服务器无响应，或请求地址出错！", Next());

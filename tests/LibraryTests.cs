@@ -55,6 +55,8 @@ public class LibraryTests : SceneTest
         parameters.AddField("a", "1");
         parameters.AddField("b", "2");
         Assert.Equal("a=1&b=2", parameters.Serialze());
+        parameters.AddField("c&d", "1=2 值");
+        Assert.Equal("a=1&b=2&c%26d=1%3D2+%E5%80%BC", parameters.ToString());
     }
 
     static string Picture(string name, int size, SKColor color, SKEncodedImageFormat format)

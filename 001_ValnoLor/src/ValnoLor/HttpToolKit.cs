@@ -339,12 +339,13 @@ namespace ValnoLor
                                 int bufferLength = 4096;
                                 int size= 0;//实际读取字节大小
                                 byte[] buffer = new byte[bufferLength];
+                                // The decoder keeps the bytes of a multibyte UTF-8 character split
+                                // across a chunk border until the next chunk completes it.
+                                Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
+                                char[] chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(bufferLength)];
                                 while((size = s.Read(buffer,0,bufferLength))>0)
                                 {
-                                    // Each 4096-byte chunk is decoded on its own. A multibyte
-                                    // UTF-8 character split across a chunk border decodes to
-                                    // replacement characters.
-                                    sbResult.Append(System.Text.Encoding.UTF8.GetString(buffer,0,size));//将返回的文本转为UTF8格式
+                                    sbResult.Append(chars,0,decoder.GetChars(buffer,0,size,chars,0));//将返回的文本转为UTF8格式
                                     buffer.Initialize();
                                 }
                                 if(httpPostResponse != null)
@@ -434,9 +435,12 @@ namespace ValnoLor
                             int bufferLength = 4096;
                             int size= 0;//实际读取字节大小
                             byte[] buffer = new byte[bufferLength];
+                            // As for POST, a character split across chunks is decoded whole.
+                            Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
+                            char[] chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(bufferLength)];
                             while((size = s.Read(buffer,0,bufferLength))>0)
                             {
-                                sbResult.Append(System.Text.Encoding.UTF8.GetString(buffer,0,size));//将返回的文本转为UTF8格式
+                                sbResult.Append(chars,0,decoder.GetChars(buffer,0,size,chars,0));//将返回的文本转为UTF8格式
                                 buffer.Initialize();
                             }
                             if(httpGetResponse != null)

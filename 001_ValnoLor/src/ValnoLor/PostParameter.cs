@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Net;
 
 namespace ValnoLor
 {
@@ -24,16 +25,16 @@ namespace ValnoLor
             if (pmsQueue == null) return result;
          
 
-            // Pairs are joined in the order they were added. Keys and values are not URL-encoded,
-            // so '&' or '=' inside them changes how the string splits.
+            // Pairs are joined in the order they were added. Keys and values are URL-encoded (UTF-8),
+            // so '&' or '=' inside them does not change how the string splits.
             foreach (MyDictionary p 
                 in pmsQueue)
             {
                 // A first pair whose key and value are both empty leaves result empty, so the next
                 // pair gets no leading '&'.
-                if (result == string.Empty) result = p.Key + "=" + p.Value;
+                if (result == string.Empty) result = WebUtility.UrlEncode(p.Key) + "=" + WebUtility.UrlEncode(p.Value);
                 else
-                    result += "&" + p.Key + "=" + p.Value;
+                    result += "&" + WebUtility.UrlEncode(p.Key) + "=" + WebUtility.UrlEncode(p.Value);
             }
             return result;
         }
