@@ -79,8 +79,8 @@ namespace ValnoLor
         void Awake()
         {
             awake();
-            // A later call first leaves the parent subscribed before, so a change runs
-            // showChildren or hideChildren once.
+            // Calling it again first unsubscribes from the parent it subscribed to before, so each
+            // change runs showChildren or hideChildren once.
             ResetMenuHierarchyEvent();
         }
         /// <summary>
