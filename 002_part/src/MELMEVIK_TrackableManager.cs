@@ -84,11 +84,13 @@ public class TrackableChildrenManager : MonoBehaviour
                                 actionNameString = UnityActionEnum.UnityAction_DownAssetBundle.ToString(),
                                 message = "AB asset need to download...",
                                 status = (int)Get_ARTSTATUS_STATUS.MESSAGE,
-                                objects = new bo<AssetBundleModel, int, List<AssetBundleModel>, List<AssetBundleModel>>(
-                                    arTrackable.AssetBundleModel,//asset
-                                    arTrackable.DataSetModel.dId,//dataset id
-                                    DSABGlobalVariables.Get_AB_UpdateListByDataSetID(arTrackable.DataSetModel.dId),//datset update list
-                                    DSABGlobalVariables.AB_UpdateList),//all notexist asset list
+                                objects = new
+                                {
+                                    asset = arTrackable.AssetBundleModel,
+                                    datasetId = arTrackable.DataSetModel.dId,
+                                    datasetUpdateList = DSABGlobalVariables.Get_AB_UpdateListByDataSetID(arTrackable.DataSetModel.dId),
+                                    allNotExistAssetList = DSABGlobalVariables.AB_UpdateList
+                                },
                                 callback = "UnityCallBackLoadAssetBundleById",
                             });
 

@@ -201,7 +201,7 @@ public class MPABManager : MonoBehaviour
                         actionNameString = UnityActionEnum.UnityAction_DownAssetBundle.ToString(),
                         status = 1,
                         message = "下载：" + model.abAliasName + "完成...",
-                        objects =new af<int,string>( model.aId, model.abAliasName)
+                        objects = new { model.aId, model.abAliasName }
                     });
                              
                 }
@@ -336,7 +336,7 @@ public class MPABManager : MonoBehaviour
             actionNameString =UnityActionEnum.UnityAction_LoadAssetBundle.ToString(),
             status =1,
             message = "Now is loading asset-UnityAction_LoadAssetBundle- ID：" + artm.AssetBundleModel.aId+"...",
-            objects = new af<int, string>(artm.AssetBundleModel.aId, artm.AssetBundleModel.abAliasName)
+            objects = new { artm.AssetBundleModel.aId, artm.AssetBundleModel.abAliasName }
         });
         LoadAssetBundle(GlobalVariables.AssetsFolderPathRelative + "/" + Path.GetFileName(artm.AssetBundleModel.abPath), artm.TrackableBehaviour.gameObject ,artm);
     }
@@ -461,7 +461,7 @@ public class MPABManager : MonoBehaviour
             actionNameString = UnityActionEnum.UnityAction_DownAssetBundle.ToString(),
             status = 1,
             message = "正在下载资源："+ artm.AssetBundleModel.abAliasName + "...",
-            objects = new af<int, string>(artm.AssetBundleModel.aId,artm.AssetBundleModel.abAliasName)
+            objects = new { artm.AssetBundleModel.aId, artm.AssetBundleModel.abAliasName }
         });
         
     }

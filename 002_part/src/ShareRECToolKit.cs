@@ -152,7 +152,7 @@ public class ShareRECToolKit : MonoBehaviour {
                 actionNameString = UnityActionEnum.UnityAction_REC.ToString(),
                 message = "rec is stoped",
                 status = (int)UnityActionRecStatusIndex.Action_REC_Stop,
-                objects=new q<string,long>(videoPath,videoId)
+                objects=new { videoPath, videoId }
             });
         }
         isCancelFlag = false;
