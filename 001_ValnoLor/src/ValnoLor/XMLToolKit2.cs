@@ -21,64 +21,12 @@ namespace ValnoLor
         public delegate void XMLToolKitErrorHandler(Exception ex, string errorMsg);
         public delegate void XMLToolKitCreateSuccessHandler(bool success, string xmlPath);
 
-        private XMLToolKitErrorHandler m_xmlToolKitErrorEvent;
-        private XMLToolKitCreateSuccessHandler m_xmlToolKitSuccessEvent;
+        public event XMLToolKitErrorHandler xmlToolKitErrorEvent;
 
         /// <summary>
-        /// Subscription uses a compare-and-swap retry loop so concurrent add/remove calls never
-        /// lose a handler; the loop repeats until no other thread changed the field in between.
+        /// Never raised within this class.
         /// </summary>
-        public event XMLToolKitErrorHandler xmlToolKitErrorEvent
-        {
-            add
-            {
-                XMLToolKitErrorHandler old;
-                XMLToolKitErrorHandler cur;
-                do
-                {
-                    old = this.m_xmlToolKitErrorEvent;
-                    cur = (XMLToolKitErrorHandler)Delegate.Combine(old, value);
-                } while (old != System.Threading.Interlocked.CompareExchange<XMLToolKitErrorHandler>(ref this.m_xmlToolKitErrorEvent, cur, old));
-            }
-            remove
-            {
-                XMLToolKitErrorHandler old;
-                XMLToolKitErrorHandler cur;
-                do
-                {
-                    old = this.m_xmlToolKitErrorEvent;
-                    cur = (XMLToolKitErrorHandler)Delegate.Remove(old, value);
-                } while (old != System.Threading.Interlocked.CompareExchange<XMLToolKitErrorHandler>(ref this.m_xmlToolKitErrorEvent, cur, old));
-            }
-        }
-
-        /// <summary>
-        /// Same lock-free add/remove pattern as the error event, but this event is never raised
-        /// within this class.
-        /// </summary>
-        public event XMLToolKitCreateSuccessHandler xmlToolKitSuccessEvent
-        {
-            add
-            {
-                XMLToolKitCreateSuccessHandler old;
-                XMLToolKitCreateSuccessHandler cur;
-                do
-                {
-                    old = this.m_xmlToolKitSuccessEvent;
-                    cur = (XMLToolKitCreateSuccessHandler)Delegate.Combine(old, value);
-                } while (old != System.Threading.Interlocked.CompareExchange<XMLToolKitCreateSuccessHandler>(ref this.m_xmlToolKitSuccessEvent, cur, old));
-            }
-            remove
-            {
-                XMLToolKitCreateSuccessHandler old;
-                XMLToolKitCreateSuccessHandler cur;
-                do
-                {
-                    old = this.m_xmlToolKitSuccessEvent;
-                    cur = (XMLToolKitCreateSuccessHandler)Delegate.Remove(old, value);
-                } while (old != System.Threading.Interlocked.CompareExchange<XMLToolKitCreateSuccessHandler>(ref this.m_xmlToolKitSuccessEvent, cur, old));
-            }
-        }
+        public event XMLToolKitCreateSuccessHandler xmlToolKitSuccessEvent;
 
 
         /// <summary>
@@ -121,8 +69,8 @@ namespace ValnoLor
         {
             if (string.IsNullOrEmpty(_xmlFilePath))
             {
-                if (m_xmlToolKitErrorEvent != null)
-                    m_xmlToolKitErrorEvent(new ArgumentNullException("xml file path is null or empty value"),
+                if (xmlToolKitErrorEvent != null)
+                    xmlToolKitErrorEvent(new ArgumentNullException("xml file path is null or empty value"),
                         "xml file path is null or empty value");
                 return;
             }
@@ -154,8 +102,8 @@ namespace ValnoLor
             }
             catch (Exception ex)
             {
-                if (m_xmlToolKitErrorEvent != null)
-                    m_xmlToolKitErrorEvent(ex, ex.ToString() + " 创建xml文件时出错");
+                if (xmlToolKitErrorEvent != null)
+                    xmlToolKitErrorEvent(ex, ex.ToString() + " 创建xml文件时出错");
                 return;
             }
         }
@@ -185,9 +133,9 @@ namespace ValnoLor
                 XmlNode rootNode = xmlDoc.SelectSingleNode("List");
                 if (rootNode == null)
                 {
-                    if (m_xmlToolKitErrorEvent != null)
+                    if (xmlToolKitErrorEvent != null)
                     {
-                        m_xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
+                        xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
                     }
                     return;
                 }
@@ -208,9 +156,9 @@ namespace ValnoLor
             }
             catch (Exception ex)
             {
-                if (m_xmlToolKitErrorEvent != null)
+                if (xmlToolKitErrorEvent != null)
                 {
-                    m_xmlToolKitErrorEvent(ex, ex.ToString());
+                    xmlToolKitErrorEvent(ex, ex.ToString());
                 }
                 return;
             }
@@ -235,9 +183,9 @@ namespace ValnoLor
                 XmlNode rootNode = xmlDoc.SelectSingleNode("List");
                 if (rootNode == null)
                 {
-                    if (m_xmlToolKitErrorEvent != null)
+                    if (xmlToolKitErrorEvent != null)
                     {
-                        m_xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
+                        xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
                     }
                     return list;
                 }
@@ -255,9 +203,9 @@ namespace ValnoLor
             }
             catch (Exception ex)
             {
-                if (m_xmlToolKitErrorEvent != null)
+                if (xmlToolKitErrorEvent != null)
                 {
-                    m_xmlToolKitErrorEvent(ex, ex.ToString());
+                    xmlToolKitErrorEvent(ex, ex.ToString());
                 }
             }
 
@@ -295,9 +243,9 @@ namespace ValnoLor
                 XmlNode rootNode = xmlDoc.SelectSingleNode("List");
                 if (rootNode == null)
                 {
-                    if (m_xmlToolKitErrorEvent != null)
+                    if (xmlToolKitErrorEvent != null)
                     {
-                        m_xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
+                        xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
                     }
                     return list;
                 }
@@ -313,9 +261,9 @@ namespace ValnoLor
             }
             catch (Exception ex)
             {
-                if (m_xmlToolKitErrorEvent != null)
+                if (xmlToolKitErrorEvent != null)
                 {
-                    m_xmlToolKitErrorEvent(ex, ex.ToString());
+                    xmlToolKitErrorEvent(ex, ex.ToString());
                 }
             }
 
@@ -337,9 +285,9 @@ namespace ValnoLor
                 XmlNode rootNode = xmlDoc.SelectSingleNode("List");
                 if (rootNode == null)
                 {
-                    if (m_xmlToolKitErrorEvent != null)
+                    if (xmlToolKitErrorEvent != null)
                     {
-                        m_xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
+                        xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
                     }
                     return;
                 }
@@ -363,9 +311,9 @@ namespace ValnoLor
             }
             catch (Exception ex)
             {
-                if (m_xmlToolKitErrorEvent != null)
+                if (xmlToolKitErrorEvent != null)
                 {
-                    m_xmlToolKitErrorEvent(ex, ex.ToString());
+                    xmlToolKitErrorEvent(ex, ex.ToString());
                 }
             }
         }
@@ -388,9 +336,9 @@ namespace ValnoLor
                 XmlNode rootNode = xmlDoc.SelectSingleNode("List");
                 if (rootNode == null)
                 {
-                    if (m_xmlToolKitErrorEvent != null)
+                    if (xmlToolKitErrorEvent != null)
                     {
-                        m_xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
+                        xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
                     }
                     return list;
                 }
@@ -408,9 +356,9 @@ namespace ValnoLor
             }
             catch (Exception ex)
             {
-                if (m_xmlToolKitErrorEvent != null)
+                if (xmlToolKitErrorEvent != null)
                 {
-                    m_xmlToolKitErrorEvent(ex, ex.ToString());
+                    xmlToolKitErrorEvent(ex, ex.ToString());
                 }
             }
 
@@ -436,9 +384,9 @@ namespace ValnoLor
                 XmlNode rootNode = xmlDoc.SelectSingleNode("List");
                 if (rootNode == null)
                 {
-                    if (m_xmlToolKitErrorEvent != null)
+                    if (xmlToolKitErrorEvent != null)
                     {
-                        m_xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
+                        xmlToolKitErrorEvent(new Exception(), "读取XML文件的根节点出错");
                     }
                     return list;
                 }
@@ -458,9 +406,9 @@ namespace ValnoLor
             }
             catch (Exception ex)
             {
-                if (m_xmlToolKitErrorEvent != null)
+                if (xmlToolKitErrorEvent != null)
                 {
-                    m_xmlToolKitErrorEvent(ex, ex.ToString());
+                    xmlToolKitErrorEvent(ex, ex.ToString());
                 }
             }
 
