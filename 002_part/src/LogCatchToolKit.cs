@@ -20,9 +20,9 @@ public class LogCatchToolKit : MonoBehaviour
             if (NativeInteraction.Instance != null)
             {
                 NativeInteraction.Instance.InteractionUniformMethodInterface(new UnityActionSerialzer(){
-                    actionNameIndex=3,
+                    actionNameIndex=(int)UnityActionEnum.UnityAction_LoadAssetBundle,
 				    actionNameString = UnityActionEnum.UnityAction_LoadAssetBundle.ToString(),
-				    status=-1,
+				    status=(int)Get_ARTSTATUS_STATUS.ERROR,
 				    message="LogCatcher send message--unity load ab error:"});
                 // After a load error is reported, the object tracker is restarted if it was
                 // stopped, so recognition resumes.

@@ -27,7 +27,7 @@ public class NativeInteraction : MonoBehaviour
 			actionNameIndex = (int)UnityActionEnum.UnityAction_LaunchComplete,
 			actionNameString = UnityActionEnum.UnityAction_LaunchComplete.ToString(),
 			message = "launch complete...",
-			status = 0,
+			status = (int)Get_ARTSTATUS_STATUS.MESSAGE,
 			objects = new { unityVersion = Application.unityVersion }
 		});
 	}
@@ -65,7 +65,7 @@ public class NativeInteraction : MonoBehaviour
 				actSerialzer.actionNameIndex = (int)UnityActionEnum.UnityAction_FirstUse;
 				actSerialzer.actionNameString = UnityActionEnum.UnityAction_FirstUse.ToString();
 				actSerialzer.message = "First used...";
-				actSerialzer.status = 0;
+				actSerialzer.status = (int)Get_ARTSTATUS_STATUS.MESSAGE;
 				// Here objects holds a bool, true when the network is reachable.
 				actSerialzer.objects = !netNotReachable;
 
@@ -78,9 +78,8 @@ public class NativeInteraction : MonoBehaviour
 			actSerialzer = new UnityActionSerialzer();
 			actSerialzer.actionNameIndex = (int)UnityActionEnum.UnityAction_NetWorkNotReachable;
 			actSerialzer.actionNameString = UnityActionEnum.UnityAction_NetWorkNotReachable.ToString();
-			// status -1 marks a failure report to the native side.
 			actSerialzer.message = "网络不可用";
-			actSerialzer.status = -1;
+			actSerialzer.status = (int)Get_ARTSTATUS_STATUS.ERROR;
 			InteractionUniformMethodInterface(actSerialzer);
 		}
 	}
@@ -401,7 +400,7 @@ public class NativeInteraction : MonoBehaviour
 		{
 			actionNameIndex = (int)UnityActionEnum.UnityAction_DestoryAssetBundleFromMemory,
 			actionNameString = UnityActionEnum.UnityAction_DestoryAssetBundleFromMemory.ToString(),
-			status = -1,
+			status = (int)Get_ARTSTATUS_STATUS.ERROR,
 			message = "The ab not exist in memory,ID:" + idString
 		});
 	}
@@ -418,7 +417,7 @@ public class NativeInteraction : MonoBehaviour
 			{
 				actionNameIndex = (int)UnityActionEnum.UnityAction_DestoryAssetBundleFromMemory,
 				actionNameString = UnityActionEnum.UnityAction_DestoryAssetBundleFromMemory.ToString(),
-				status = -1,
+				status = (int)Get_ARTSTATUS_STATUS.ERROR,
 				message = "The Callback function params is unusable,EX: \"1,2,3,4,...\""
 			});
 
@@ -432,7 +431,7 @@ public class NativeInteraction : MonoBehaviour
 			{
 				actionNameIndex = (int)UnityActionEnum.UnityAction_DestoryAssetBundleFromMemory,
 				actionNameString = UnityActionEnum.UnityAction_DestoryAssetBundleFromMemory.ToString(),
-				status = 1,
+				status = (int)Get_ARTSTATUS_STATUS.UPDATE,
 				message = "start destory the ab(s) from memory:" + JsonMapper.ToJson(aIDS)
 			});
 			for (int i = 0; i < aIDS.Length; i++)
@@ -445,7 +444,7 @@ public class NativeInteraction : MonoBehaviour
 			{
 				actionNameIndex = (int)UnityActionEnum.UnityAction_DestoryAssetBundleFromMemory,
 				actionNameString = UnityActionEnum.UnityAction_DestoryAssetBundleFromMemory.ToString(),
-				status = 2,
+				status = (int)Get_ARTSTATUS_STATUS.COMPLETE,
 				message = "destory the ab(s) from memory sucessful:" + JsonMapper.ToJson(aIDS)
 			});
 		}

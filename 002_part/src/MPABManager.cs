@@ -66,7 +66,7 @@ public class MPABManager : MonoBehaviour
         NativeInteraction.SendNativeAction(new UnityActionSerialzer() {
             actionNameIndex = UnityActionEnumIndex.UnityAction_LoadAssetBundle,
             actionNameString=UnityActionEnum.UnityAction_LoadAssetBundle.ToString(),
-            status = -1,
+            status = (int)Get_ARTSTATUS_STATUS.ERROR,
             message = "load ab error:"+ errorMsg 
         });
     }
@@ -154,7 +154,7 @@ public class MPABManager : MonoBehaviour
                 actionNameIndex = UnityActionEnumIndex.UnityAction_LoadAssetBundle,
                 actionNameString = UnityActionEnum.UnityAction_LoadAssetBundle.ToString(),
                 message = "Asset is loaded complete...",
-                status = 2
+                status = (int)Get_ARTSTATUS_STATUS.COMPLETE
             });
             // Clearing this allows the next request for any model, including the last one, to
             // start a load.
@@ -199,7 +199,7 @@ public class MPABManager : MonoBehaviour
                     {
                         actionNameIndex = UnityActionEnumIndex.UnityAction_DownAssetBundle,
                         actionNameString = UnityActionEnum.UnityAction_DownAssetBundle.ToString(),
-                        status = 1,
+                        status = (int)Get_ARTSTATUS_STATUS.UPDATE,
                         message = "下载：" + model.abAliasName + "完成...",
                         objects = new { model.aId, model.abAliasName }
                     });
@@ -226,7 +226,7 @@ public class MPABManager : MonoBehaviour
             {
                 actionNameIndex = UnityActionEnumIndex.UnityAction_DownAssetBundle,
                 actionNameString = UnityActionEnum.UnityAction_DownAssetBundle.ToString(),
-                status = 1,
+                status = (int)Get_ARTSTATUS_STATUS.UPDATE,
                 message = "下载 资源:"+ (assetBundleModel!=null?assetBundleModel.abAliasName: "null时出错： in assetDownLoadError method, error msg:"+errorMsg)
             });
         }
@@ -334,7 +334,7 @@ public class MPABManager : MonoBehaviour
         {
             actionNameIndex = UnityActionEnumIndex.UnityAction_LoadAssetBundle,
             actionNameString =UnityActionEnum.UnityAction_LoadAssetBundle.ToString(),
-            status =1,
+            status = (int)Get_ARTSTATUS_STATUS.UPDATE,
             message = "Now is loading asset-UnityAction_LoadAssetBundle- ID：" + artm.AssetBundleModel.aId+"...",
             objects = new { artm.AssetBundleModel.aId, artm.AssetBundleModel.abAliasName }
         });
@@ -459,7 +459,7 @@ public class MPABManager : MonoBehaviour
         {
             actionNameIndex = UnityActionEnumIndex.UnityAction_DownAssetBundle,
             actionNameString = UnityActionEnum.UnityAction_DownAssetBundle.ToString(),
-            status = 1,
+            status = (int)Get_ARTSTATUS_STATUS.UPDATE,
             message = "正在下载资源："+ artm.AssetBundleModel.abAliasName + "...",
             objects = new { artm.AssetBundleModel.aId, artm.AssetBundleModel.abAliasName }
         });

@@ -177,7 +177,7 @@ public class MPDSManager : MonoBehaviour
         // nothing is torn down.
         if (string.IsNullOrEmpty(dsJsonString)||dsJsonString.Equals("[]"))
         {
-            NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = 4, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), status = -1, message = "To be loaded DS List is null, donot to be continue,you should check transmitted parameters by Native Code.  ::" + UnityActionEnum.UnityAction_LoadDataSet });
+            NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = (int)UnityActionEnum.UnityAction_LoadDataSet, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), status = (int)Get_ARTSTATUS_STATUS.ERROR, message = "To be loaded DS List is null, donot to be continue,you should check transmitted parameters by Native Code.  ::" + UnityActionEnum.UnityAction_LoadDataSet });
             return;
         }
         // The error flag is reset for each new load, here and in the string[] overload.
@@ -196,7 +196,7 @@ public class MPDSManager : MonoBehaviour
        // ////////////////////////////////////同一个ar识别库是否要加载 判断开始
         if (loadDSList.Count<1)
         {
-            NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = 4, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), status = -1, message = "To be loaded DS List is null, donot to be continue,you should check transmitted parameters by Native Code.  ::" + UnityActionEnum.UnityAction_LoadDataSet });
+            NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = (int)UnityActionEnum.UnityAction_LoadDataSet, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), status = (int)Get_ARTSTATUS_STATUS.ERROR, message = "To be loaded DS List is null, donot to be continue,you should check transmitted parameters by Native Code.  ::" + UnityActionEnum.UnityAction_LoadDataSet });
             return;
         }
 
@@ -232,9 +232,9 @@ public class MPDSManager : MonoBehaviour
             {
                 isContinueLoadDS = false;
                 Debug.LogError("要加载的识别库已经全部加载完成，应该是重复加载，不需要再次加载了...");
-                NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = 4, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), message = "DS load complete...bacuse the DS is allready exist in memory", status = 2 });
+                NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = (int)UnityActionEnum.UnityAction_LoadDataSet, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), message = "DS load complete...bacuse the DS is allready exist in memory", status = (int)Get_ARTSTATUS_STATUS.COMPLETE });
 
-                NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = 3, actionNameString = UnityActionEnum.UnityAction_LoadAssetBundle.ToString(), message = "Asset is loaded complete...bacuse the DS is allready exist in memory", status = 2 });
+                NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = (int)UnityActionEnum.UnityAction_LoadAssetBundle, actionNameString = UnityActionEnum.UnityAction_LoadAssetBundle.ToString(), message = "Asset is loaded complete...bacuse the DS is allready exist in memory", status = (int)Get_ARTSTATUS_STATUS.COMPLETE });
             }
         }
         #endregion
@@ -245,10 +245,10 @@ public class MPDSManager : MonoBehaviour
             // scene's targets rather than adding to them.
             if (!DestroyDataSets())
             {
-                NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = 4, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), status = -1, message = "camera not reachable..." });
+                NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = (int)UnityActionEnum.UnityAction_LoadDataSet, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), status = (int)Get_ARTSTATUS_STATUS.ERROR, message = "camera not reachable..." });
                 return;
             }
-            NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = 4, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), status = 1, message = "now, prepare to load DS to scene(memory)..." });
+            NativeInteraction.SendNativeAction(new UnityActionSerialzer() { actionNameIndex = (int)UnityActionEnum.UnityAction_LoadDataSet, actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(), status = (int)Get_ARTSTATUS_STATUS.UPDATE, message = "now, prepare to load DS to scene(memory)..." });
 
             // Progress status 1 is sent before the coroutine starts; status 2 or -1 follows from
             // waitForDataSetLoadComplete.
@@ -320,9 +320,9 @@ public class MPDSManager : MonoBehaviour
 
             NativeInteraction.SendNativeAction(new UnityActionSerialzer()
             {
-                actionNameIndex = 4,
+                actionNameIndex = (int)UnityActionEnum.UnityAction_LoadDataSet,
                 actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(),
-                status =-1,
+                status = (int)Get_ARTSTATUS_STATUS.ERROR,
                 message = "To be loaded DS List is null or error, donot to be continue,you should check transmitted parameters by Native Code.  ::" + UnityActionEnum.UnityAction_LoadDataSet
             });
 
@@ -344,20 +344,20 @@ public class MPDSManager : MonoBehaviour
             //发送发行DS加载完成
             NativeInteraction.SendNativeAction(new UnityActionSerialzer()
             {
-                actionNameIndex = 4,
+                actionNameIndex = (int)UnityActionEnum.UnityAction_LoadDataSet,
                 actionNameString = UnityActionEnum.UnityAction_LoadDataSet.ToString(),
                 message = "DS load complete...",
-                status = 2
+                status = (int)Get_ARTSTATUS_STATUS.COMPLETE
 
             });
             if (MPABManager.Instance != null)
             {
                 NativeInteraction.SendNativeAction(new UnityActionSerialzer()
                 {
-                    actionNameIndex = 3,
+                    actionNameIndex = (int)UnityActionEnum.UnityAction_LoadAssetBundle,
                     actionNameString = UnityActionEnum.UnityAction_LoadAssetBundle.ToString(),
                     message = "prepareing to load prefabricated Asset...",
-                    status = 1
+                    status = (int)Get_ARTSTATUS_STATUS.UPDATE
                 });
                 MPABManager.Instance.LoadAllLocalAssetBundlesWithAssetMemoryManager();
             }

@@ -32,9 +32,9 @@ public class StartWebView : MonoBehaviour, IModelButton, IModelAction
             // The URL and title travel both in the message text and in the objects payload under
             // urlKey and titleKey.
             NativeInteraction.SendNativeAction(new UnityActionSerialzer(){
-                actionNameIndex=21,
+                actionNameIndex=(int)UnityActionEnum.UnityAction_StartWebView,
 				actionNameString = UnityActionEnum.UnityAction_StartWebView.ToString(),
-				status=0,
+				status=(int)Get_ARTSTATUS_STATUS.MESSAGE,
 				message="start webView...URL:"+WebUrl+"webTitle: "+WebTitle,
 				objects=new {urlKey=WebUrl,titleKey=WebTitle},
 				

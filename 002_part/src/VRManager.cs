@@ -121,7 +121,7 @@ public class VRManager : MonoBehaviour
             {
                 actionNameIndex = (int)UnityActionEnum.UnityAction_VR_LoadAsset,
                 actionNameString = UnityActionEnum.UnityAction_VR_LoadAsset.ToString(),
-                status = -1,
+                status = (int)Get_ARTSTATUS_STATUS.ERROR,
                 message = "VR Asset path is null..."
             });
             return;
@@ -132,7 +132,7 @@ public class VRManager : MonoBehaviour
             {
                 actionNameIndex = (int)UnityActionEnum.UnityAction_VR_LoadAsset,
                 actionNameString = UnityActionEnum.UnityAction_VR_LoadAsset.ToString(),
-                status = -1,
+                status = (int)Get_ARTSTATUS_STATUS.ERROR,
                 message = "VR Asset file not found...,path:" + path
             });
             return;
@@ -171,7 +171,7 @@ public class VRManager : MonoBehaviour
             {
                 actionNameIndex = (int)UnityActionEnum.UnityAction_VR_LoadAsset,
                 actionNameString = UnityActionEnum.UnityAction_VR_LoadAsset.ToString(),
-                status = -1,
+                status = (int)Get_ARTSTATUS_STATUS.ERROR,
                 message = "VR Asset file not found..."
             });
 
@@ -189,7 +189,7 @@ public class VRManager : MonoBehaviour
         {
             actionNameIndex = (int)UnityActionEnum.UnityAction_VR_LoadAsset,
             actionNameString = UnityActionEnum.UnityAction_VR_LoadAsset.ToString(),
-            status = 1,
+            status = (int)Get_ARTSTATUS_STATUS.UPDATE,
             message = "Now load VR asset started..."
         });
         // using disposes the WWW when the block ends.
@@ -204,7 +204,7 @@ public class VRManager : MonoBehaviour
                 {
                     actionNameIndex = (int)UnityActionEnum.UnityAction_VR_LoadAsset,
                     actionNameString = UnityActionEnum.UnityAction_VR_LoadAsset.ToString(),
-                    status = -1,
+                    status = (int)Get_ARTSTATUS_STATUS.ERROR,
                     message = "VR Asset load error in IEnumerator, Unity3d internal error..."
                 });
                 yield break;
@@ -303,7 +303,7 @@ public class VRManager : MonoBehaviour
                     {
                         actionNameIndex = (int)UnityActionEnum.UnityAction_VR_LoadAsset,
                         actionNameString = UnityActionEnum.UnityAction_VR_LoadAsset.ToString(),
-                        status = 2,
+                        status = (int)Get_ARTSTATUS_STATUS.COMPLETE,
                         message = "VR Asset load complete..."
                     });
                     
@@ -315,7 +315,7 @@ public class VRManager : MonoBehaviour
                 {
                     actionNameIndex = (int)UnityActionEnum.UnityAction_VR_LoadAsset,
                     actionNameString = UnityActionEnum.UnityAction_VR_LoadAsset.ToString(),
-                    status = -1,
+                    status = (int)Get_ARTSTATUS_STATUS.ERROR,
                     message = "VR Asset load error,"+ex.Message
                 });
             }
