@@ -65,9 +65,9 @@ public abstract class ABMemoryManager<T> where T : class, new()
     /// </summary>
     public static void ClearMemoryARTrackableMobelList()
     {
-        if (ABMemoryManager<T>.memoryARTrackableModelList != null)
+        if (memoryARTrackableModelList != null)
         {
-            ABMemoryManager<T>.memoryARTrackableModelList.Clear();
+            memoryARTrackableModelList.Clear();
         }
     }
     /// <summary>
@@ -77,16 +77,14 @@ public abstract class ABMemoryManager<T> where T : class, new()
     public static List<ARTrackableModel> GetMemoryARTrackableModelListByFirstLaunch()
     {
         //最近使用过的物体列表
-        var tmplist =
+        // Keeps only models whose bundle file exists locally with a matching MD5, newest
+        // ActivityTime first. With a cap of 2 and five such models, this returns the two most
+        // recently seen.
+        return
         (
             from ar in DSABGlobalVariables.DynamicTrackableBehaviourList.Where(canLoadLocalAB).OrderByDescending(ar => ar.ActivityTime)
             select ar
         ).Take(memoryListCount).ToList();
-
-        // Keeps only models whose bundle file exists locally with a matching MD5, newest
-        // ActivityTime first. With a cap of 2 and five such models, this returns the two most
-        // recently seen.
-        return tmplist;
     }
 
 
@@ -113,7 +111,7 @@ public abstract class ABMemoryManager<T> where T : class, new()
 
         // A null result is not cached, as in the overload without a callback.
         if (artm != null)
-            ABMemoryManager<T>.MemoryARTrackableMobelList.Add(artm);
+            MemoryARTrackableMobelList.Add(artm);
         // This trims the list, but destroying the evicted item is left to addCallBack.
         removeARTMFromList(addCallBack);
     }
@@ -136,9 +134,9 @@ public abstract class ABMemoryManager<T> where T : class, new()
             }
 
             // No duplicates are added; an item already cached only gets its time refreshed.
-            if (!ABMemoryManager<T>.MemoryARTrackableMobelList.Contains(artm))
+            if (!MemoryARTrackableMobelList.Contains(artm))
             {
-                ABMemoryManager<T>.MemoryARTrackableMobelList.Add(artm);
+                MemoryARTrackableMobelList.Add(artm);
             }
 
             if (artm != null)
@@ -148,7 +146,7 @@ public abstract class ABMemoryManager<T> where T : class, new()
 
             // Only one item is evicted per call, so the list stays over the cap if it was already
             // over by more than one.
-            if (ABMemoryManager<T>.MemoryARTrackableMobelList.Count > MemoryListMaxCount)
+            if (MemoryARTrackableMobelList.Count > MemoryListMaxCount)
             {
                 // destoryARtrackable removes the item from the list itself.
                 destoryARtrackable(getRemoveARTrackableModel());
@@ -163,23 +161,22 @@ public abstract class ABMemoryManager<T> where T : class, new()
     /// <param name="addCallBack"></param>
     private static void removeARTMFromList(MemoryListAddCallBack addCallBack)
     {
-        int temp = ABMemoryManager<T>.MemoryARTrackableMobelList.Count;
-        if (ABMemoryManager<T>.MemoryARTrackableMobelList.Count > memoryListCount)
+        if (MemoryARTrackableMobelList.Count > memoryListCount)
         {
             // OrderBy is stable, so sorting by ActivityTime and then by FavoriteCount gives
             // FavoriteCount ascending with ties broken oldest first. For example, with 0/10:00,
             // 0/09:00 and 2/08:00, the item 0/09:00 is evicted first.
             ARTrackableModel artm =
             (
-                from ar in (from ar in ABMemoryManager<T>.MemoryARTrackableMobelList
+                from ar in (from ar in MemoryARTrackableMobelList
 							orderby ar.ActivityTime
                     select ar)
 				orderby ar.FavoriteCount ascending
 						//最近使用的排在最下面，favoriteCount值越小优先级越小
 				select ar)
-                .FirstOrDefault<ARTrackableModel>();
+                .FirstOrDefault();
 
-            var list = (from ar in (from ar in ABMemoryManager<T>.MemoryARTrackableMobelList
+            var list = (from ar in (from ar in MemoryARTrackableMobelList
 									orderby ar.ActivityTime
                     select ar)
 				orderby ar.FavoriteCount ascending
@@ -195,7 +192,7 @@ public abstract class ABMemoryManager<T> where T : class, new()
             {
                 // Removed before the callback runs, so the callback sees the list already at its
                 // new size.
-                ABMemoryManager<T>.MemoryARTrackableMobelList.Remove(artm);
+                MemoryARTrackableMobelList.Remove(artm);
 
                 if (addCallBack != null)
                 {
@@ -205,7 +202,7 @@ public abstract class ABMemoryManager<T> where T : class, new()
                 }
 
                 // Repeats one item per pass until the count is back within the cap.
-                if (ABMemoryManager<T>.MemoryARTrackableMobelList.Count > memoryListCount)
+                if (MemoryARTrackableMobelList.Count > memoryListCount)
                 {
                     removeARTMFromList(addCallBack);
                 }
@@ -220,16 +217,14 @@ public abstract class ABMemoryManager<T> where T : class, new()
     /// <returns></returns>
     private static ARTrackableModel getRemoveARTrackableModel()
     {
-        ARTrackableModel artm =
+        return
         (
-            from ar in (from ar in ABMemoryManager<T>.MemoryARTrackableMobelList
+            from ar in (from ar in MemoryARTrackableMobelList
                     orderby ar.ActivityTime
                     select ar)
 				orderby ar.FavoriteCount ascending
 				select ar)
-            .FirstOrDefault<ARTrackableModel>();
-
-        return artm;
+            .FirstOrDefault();
     }
 
     /// <summary>
@@ -264,7 +259,7 @@ public abstract class ABMemoryManager<T> where T : class, new()
         Resources.UnloadUnusedAssets();
         GC.Collect();
 
-        ABMemoryManager<T>.MemoryARTrackableMobelList.Remove(artm);
+        MemoryARTrackableMobelList.Remove(artm);
         Debug.LogError("ABMemoryManager-销毁物体：" + artm.TrackableBehaviour.gameObject.name + "==========================================================");
     }
 

@@ -234,8 +234,6 @@ public abstract class MELMEVIKTrackableManager
             if (getTracker.IsActive)
             {
                 getTracker.Stop();
-                VuforiaAbstractConfiguration.GenericVuforiaConfiguration configuration = new VuforiaAbstractConfiguration.GenericVuforiaConfiguration();
-                VuforiaBehaviour mb = VuforiaBehaviour.Instance;
                 if (onTrackableStatusChangedHandler != null)
                 {
                     onTrackableStatusChangedHandler(false);

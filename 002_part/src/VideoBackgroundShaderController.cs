@@ -56,7 +56,7 @@ public class VideoBackgroundShaderController : MonoBehaviour
     {
         yield return new WaitForSeconds(duration);
 
-        BackgroundPlane.material.shader = Shader.Find(shaderName); ;
+        BackgroundPlane.material.shader = Shader.Find(shaderName);
 
         BackgroundPlane.material.SetColor("_BackgroundColor", MaskBackgroundColor);
 

@@ -151,11 +151,6 @@ namespace Vuforia
         }
     }
 
-    public class VuforiaAbstractConfiguration
-    {
-        public class GenericVuforiaConfiguration { }
-    }
-
     public class TrackerManager
     {
         static TrackerManager instance;

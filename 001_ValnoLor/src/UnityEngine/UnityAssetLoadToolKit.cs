@@ -122,7 +122,7 @@ namespace UnityEngine
             if (currentActionCount < actionCount)
             {
                 if (assetLoadToolKitProgress != null)
-                    assetLoadToolKitProgress(((float)currentActionCount / (float)actionCount), ((float)currentActionCount / (float)actionCount).ToString());
+                    assetLoadToolKitProgress((float)currentActionCount / actionCount, ((float)currentActionCount / actionCount).ToString());
                 return;
             }
             if (assetLoadToolKitProgress != null) assetLoadToolKitProgress(1, "100.00", true);

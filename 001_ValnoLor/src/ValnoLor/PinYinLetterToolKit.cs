@@ -92,8 +92,8 @@ namespace ValnoLor
             byte[] array = System.Text.Encoding.GetEncoding("GB2312").GetBytes(str);
             if (array.Length > 1)
             {
-                int i = (short)(array[0]);
-                int j = (short)(array[1]);
+                int i = array[0];
+                int j = array[1];
                 // Example: bytes 0xB0 and 0xA1 give 176 * 256 + 161 = 45217, the first entry, so
                 // the letter is "A".
                 int areacode = i * 256 + j;
