@@ -6,8 +6,8 @@ public class ModelControllerWithFrontCAM : MonoBehaviour
     public GameObject FrontChangeObjectBoard;
     GameObject[] allChildren;
     int index = 0;
-    bool flag;
-    int temInt;
+    bool changingChild;
+    int lastRandomIndex;
     /// <summary>
     /// 是否打开重力传感器开关
     /// </summary>
@@ -29,10 +29,11 @@ public class ModelControllerWithFrontCAM : MonoBehaviour
 
     void SensorManager_sensorEvent(SensorEnum sensorEnum)
     {
-        // flag drops repeat events until controlChild finishes, which happens in the same call.
-        if (sensorEnum == SensorEnum.Gryo && !flag)
+        // changingChild drops repeat events until controlChild finishes, which happens in the same
+        // call.
+        if (sensorEnum == SensorEnum.Gryo && !changingChild)
         {
-            flag = true;
+            changingChild = true;
             controlChild();
         }
     }
@@ -57,7 +58,7 @@ public class ModelControllerWithFrontCAM : MonoBehaviour
         UnityGameObjectControl.SetGameObjectState(this, allChildren, false);
         // Cycles through children in order, e.g. with 3 children the shown index goes 0,1,2,0.
         UnityGameObjectControl.SetGameObjectState(this, getFrontGameObjectOrderByASC(), true);
-        flag = false;
+        changingChild = false;
     }
 
 
@@ -70,17 +71,17 @@ public class ModelControllerWithFrontCAM : MonoBehaviour
             return null;
         }
 
-        int temp = UnityEngine.Random.Range(0, allChildren.Length);
+        int randomIndex = UnityEngine.Random.Range(0, allChildren.Length);
         if (allChildren.Length > 1)
         {
             // Rerolls so the same child is not picked twice in a row when there are at least two.
-            while (temp == temInt)
+            while (randomIndex == lastRandomIndex)
             {
-                temp = UnityEngine.Random.Range(0, allChildren.Length);
+                randomIndex = UnityEngine.Random.Range(0, allChildren.Length);
             }
         }
-        temInt = temp;
-        return allChildren[temInt].gameObject;
+        lastRandomIndex = randomIndex;
+        return allChildren[lastRandomIndex].gameObject;
     }
 
     GameObject getFrontGameObjectOrderByASC()

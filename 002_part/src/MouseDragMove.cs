@@ -11,7 +11,7 @@ public class MouseDragMove : MonoBehaviour {
     public bool RotateSelf = true;
     public GameObject[] Others;
 
-    private bool flag;
+    private bool enableRotateFlag;
     private Quaternion oldRotation;
     private Quaternion[] otherRotatios;
     private bool revertFlag;
@@ -39,7 +39,7 @@ public class MouseDragMove : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	    if(flag)
+	    if(enableRotateFlag)
         {
             if (RotateSelf)
             {
@@ -60,12 +60,12 @@ public class MouseDragMove : MonoBehaviour {
 
     void OnMouseDown()
     {
-        flag = true;
+        enableRotateFlag = true;
     }
 
     void OnMouseUp()
     {
-        flag = false;
+        enableRotateFlag = false;
     }
 
 
