@@ -81,10 +81,10 @@ public class MPABManager : MonoBehaviour
             
             // Old content under the target is removed immediately so that only the newly loaded
             // object remains as its child.
-            GameObject[] game = UnityGameObjectControl.GetChildrens(info.ActionGameObject, false);
-            for (int i = 0; i < game.Length; i++)
+            GameObject[] children = UnityGameObjectControl.GetChildrens(info.ActionGameObject, false);
+            for (int i = 0; i < children.Length; i++)
             {
-                GameObject.DestroyImmediate(game[i]);
+                GameObject.DestroyImmediate(children[i]);
                 try { Resources.UnloadUnusedAssets(); } catch { }
                 GC.Collect();
             }
@@ -391,10 +391,10 @@ public class MPABManager : MonoBehaviour
     public void DestoryARtrackable(ARTrackableModel artm)
     {
         if (artm == null || artm.TrackableBehaviour == null) return;
-        GameObject[] game = UnityGameObjectControl.GetChildrens(artm.TrackableBehaviour.gameObject, false);
-        for (int i = 0; i < game.Length; i++)
+        GameObject[] children = UnityGameObjectControl.GetChildrens(artm.TrackableBehaviour.gameObject, false);
+        for (int i = 0; i < children.Length; i++)
         {
-            GameObject.Destroy(game[i]);
+            GameObject.Destroy(children[i]);
             Debug.LogError("销毁指定物体下的子物体------------------------------------");
         }
 

@@ -805,19 +805,19 @@ public class MPDSManager : MonoBehaviour
             if (abModel != null)
             {
                 string filePath = GlobalVariables.AssetsFolderPathRelative + "/" + Path.GetFileName(abModel.abPath);
-                bool f = false;
+                bool bundleIsValid = false;
                 if (checkMd5)
                 {
                     // With checkMd5 the file must exist and its lowercase hex MD5 ("x2") must
                     // equal abMd5.
-                    f = File.Exists(filePath) && (abModel.abMd5.Equals(MD5ToolKit.GetMD5FromFile(filePath, null, "x2")));
+                    bundleIsValid = File.Exists(filePath) && (abModel.abMd5.Equals(MD5ToolKit.GetMD5FromFile(filePath, null, "x2")));
                 }
                 else
                 {
-                    f = File.Exists(filePath);
+                    bundleIsValid = File.Exists(filePath);
                 }
 
-                if (f)
+                if (bundleIsValid)
                 {
                     // The two lists are kept disjoint: each asset is in the local-exist list or
                     // the update list, never both.
