@@ -179,11 +179,7 @@ public class VRManager : MonoBehaviour
         }
 
         // Android and iOS take "file://" before the plain path; elsewhere the path becomes a file URI.
-        path = Application.platform == RuntimePlatform.Android ? "file://" + path : Application.platform == RuntimePlatform.IPhonePlayer ? path : new Uri(path).ToString();
-        if (Application.platform == RuntimePlatform.IPhonePlayer)
-        {
-            path = "file://" + path;
-        }
+        path = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer ? "file://" + path : new Uri(path).ToString();
 
         NativeInteraction.SendNativeAction(new UnityActionSerialzer()
         {

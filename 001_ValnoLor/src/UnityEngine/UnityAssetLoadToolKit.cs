@@ -65,8 +65,7 @@ namespace UnityEngine
                 actionEnded(); yield break;
             }
             // Android and iOS take "file://" before the plain path; elsewhere the path becomes a file URI.
-            assetPath = Application.platform == RuntimePlatform.Android ? "file://" + assetPath : Application.platform == RuntimePlatform.IPhonePlayer ? assetPath : new Uri(assetPath).ToString();
-            if (Application.platform == RuntimePlatform.IPhonePlayer) assetPath = "file://" + assetPath;
+            assetPath = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer ? "file://" + assetPath : new Uri(assetPath).ToString();
             using (var www = new WWW(assetPath))
             {
                 yield return www;
