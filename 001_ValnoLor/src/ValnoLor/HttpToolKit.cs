@@ -333,24 +333,9 @@ namespace ValnoLor
                                     return ;
                                 }
                             }
-                            using(Stream s = response.GetResponseStream())
-                            {
-                                StringBuilder sbResult = new StringBuilder();//读取返回值
-                                int bufferLength = 4096;
-                                int size= 0;//实际读取字节大小
-                                byte[] buffer = new byte[bufferLength];
-                                // The decoder keeps the bytes of a multibyte UTF-8 character split
-                                // across a chunk border until the next chunk completes it.
-                                Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
-                                char[] chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(bufferLength)];
-                                while((size = s.Read(buffer,0,bufferLength))>0)
-                                {
-                                    sbResult.Append(chars,0,decoder.GetChars(buffer,0,size,chars,0));//将返回的文本转为UTF8格式
-                                    buffer.Initialize();
-                                }
-                                if(httpPostResponse != null)
-                                    httpPostResponse(sbResult.ToString(),System.Text.Encoding.UTF8.GetBytes(sbResult.ToString()));
-                            }
+                            string result = readReplyText(response);
+                            if(httpPostResponse != null)
+                                httpPostResponse(result,System.Text.Encoding.UTF8.GetBytes(result));
                         }
                     }
                     catch(System.Net.WebException webex)
@@ -429,23 +414,9 @@ namespace ValnoLor
                                 httpGetError(new ArgumentException("获取服务器响应失败!"),"获取服务器响应失败!");
                             return ;
                         }
-                        using(Stream s = response.GetResponseStream())
-                        {
-                            StringBuilder sbResult = new StringBuilder();//读取返回值
-                            int bufferLength = 4096;
-                            int size= 0;//实际读取字节大小
-                            byte[] buffer = new byte[bufferLength];
-                            // As for POST, a character split across chunks is decoded whole.
-                            Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
-                            char[] chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(bufferLength)];
-                            while((size = s.Read(buffer,0,bufferLength))>0)
-                            {
-                                sbResult.Append(chars,0,decoder.GetChars(buffer,0,size,chars,0));//将返回的文本转为UTF8格式
-                                buffer.Initialize();
-                            }
-                            if(httpGetResponse != null)
-                                httpGetResponse(sbResult.ToString(),System.Text.Encoding.UTF8.GetBytes(sbResult.ToString()));
-                        }
+                        string result = readReplyText(response);
+                        if(httpGetResponse != null)
+                            httpGetResponse(result,System.Text.Encoding.UTF8.GetBytes(result));
                     }
                     catch(System.Net.WebException)
                     {
@@ -596,6 +567,30 @@ namespace ValnoLor
                     if(uploadResponseMessage != null)
                         uploadResponseMessage(line);
                 }
+            }
+        }
+
+        /// <summary>
+        /// 读取POST或GET的回复全文（UTF-8）
+        /// </summary>
+        private static string readReplyText(WebResponse response)
+        {
+            using(Stream s = response.GetResponseStream())
+            {
+                StringBuilder sbResult = new StringBuilder();//读取返回值
+                int bufferLength = 4096;
+                int size= 0;//实际读取字节大小
+                byte[] buffer = new byte[bufferLength];
+                // The decoder keeps the bytes of a multibyte UTF-8 character split across a chunk
+                // border until the next chunk completes it.
+                Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
+                char[] chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(bufferLength)];
+                while((size = s.Read(buffer,0,bufferLength))>0)
+                {
+                    sbResult.Append(chars,0,decoder.GetChars(buffer,0,size,chars,0));//将返回的文本转为UTF8格式
+                    buffer.Initialize();
+                }
+                return sbResult.ToString();
             }
         }
 
